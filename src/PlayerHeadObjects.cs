@@ -11,7 +11,7 @@ public class PlayerHeadObjects : MonoBehaviour
 	void Update () 
 	{
 		// Outside a room there is no slot to show, so the marker object shuts off.
-		if( YMRoomManager.GetInstance().GetRoomType() == YMRoomManager.YMRoomType.YMRT_NONE )
+		if( YMRoomManager.GetInstance().GetRoomType() == YMPacket.YMRoomType.YMRT_NONE )
 		{
 			gameObject.SetActive( false );
 			return;

@@ -45,8 +45,8 @@ public class YMAdBase : MonoBehaviour
         YMItemTable.ItemTableData ItemTableData = null;
         // If the table has no Cash row, the loop falls back to the generic string 9000 for the
         // item name.
-        if (ItemTalbe.TableData.ContainsKey((int)YMItemType.Cash))
-            ItemTableData = ItemTalbe.TableData[(int)YMItemType.Cash];
+        if (ItemTalbe.TableData.ContainsKey(YMPacket.YMPacketDefine.CASH_ITEM_ID))
+            ItemTableData = ItemTalbe.TableData[YMPacket.YMPacketDefine.CASH_ITEM_ID];
 
         for (int i = 0; i < RewardCash.Count; i++)
         {
@@ -59,7 +59,7 @@ public class YMAdBase : MonoBehaviour
 
             string Message = string.Format(YMDataManager.GetInstance().GetString(9001, "'{0}'({1})지급 받았습니다.", YMLanguageType.Language),
                 ItemName, RewardCash[i]);
-            YMUIPopupManager.GetInstance().MiniMessageBoxItem(Message, (int)YMItemType.Cash, RewardCash[i], false);
+            YMUIPopupManager.GetInstance().MiniMessageBoxItem(Message, YMPacket.YMPacketDefine.CASH_ITEM_ID, RewardCash[i], false);
             // Waits 0.3 seconds after each popup, so three rewards take about 0.9 seconds in
             // total; this runs only when started as a coroutine.
             yield return new WaitForSeconds(0.3f);

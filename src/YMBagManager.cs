@@ -123,7 +123,7 @@ public class YMBagManager : YMManager {
 		return AddBagItem(UserItemInfo.ItemUniqueID, UserItemInfo.ItemID, UserItemInfo.ItemCount, UserItemInfo.EnchantCount, UserItemInfo.Exp, UserItemInfo.ItemEffectID, UserItemInfo.RechargeStartTime, UserItemInfo.AddEnchantPercent, IsUpdateBag);
 	}
 	
-	public YMBagItemObject AddBagItem(Int64 ItemUniqueID, int ItemID, int ItemCount, Byte EnchantCount, int Exp, short ItemEffectID, Int64 RechargeStartTime, int AddEnchantPercent, bool IsUpdateBag = true) {
+	public YMBagItemObject AddBagItem(Int64 ItemUniqueID, int ItemID, int ItemCount, Byte EnchantCount, int Exp, short ItemEffectID, Int64 RechargeStartTime, int AddEnchantPercent = 0, bool IsUpdateBag = true) {
 		// Zero or negative IDs are rejected and return null, the same result as an unknown or
 		// duplicate item.
 		if(ItemUniqueID <= 0 || ItemID <= 0) {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using YMPacket;
 using YMDebugDLL;
+using Shared;
 
 /// <summary>
 /// Client copy of a server bank entry, keyed by BankUniqueID.

@@ -14,7 +14,7 @@ public class YMCharacterEffectManager {
 		_Effects.Add(YMEffectType.YMET_BOMB, ScriptableObject.CreateInstance<YMBombEffect>());
 		_Effects.Add(YMEffectType.YMET_DYNAMITE, ScriptableObject.CreateInstance<YMDynamiteEffect>());
 		_Effects.Add(YMEffectType.YMET_RESURRECTION, ScriptableObject.CreateInstance<YMResurrectionEffect>());
-		_Effects.Add(YMEffectType.YMET_STRONG, ScriptableObject.CreateInstance<YMStrongBuffEffect>());
+		_Effects.Add(YMEffectType.YMET_POWERUP, ScriptableObject.CreateInstance<YMStrongBuffEffect>());
 		_Effects.Add(YMEffectType.YMET_O2_UP, ScriptableObject.CreateInstance<YMO2BuffEffect>());
 		_Effects.Add(YMEffectType.YMET_DEFENCE_UP, ScriptableObject.CreateInstance<YMDefenceBuffEffect>());
 		_Effects.Add(YMEffectType.YMET_TELEPORT, ScriptableObject.CreateInstance<YMTeleportEffect>());

@@ -478,7 +478,7 @@ public class YMCharacterObject : YMGameObject
         if(_AttackTile != null)
         {
             int Attackstrong = CharacterStrong;
-            Attackstrong += _EffectStat[(int)EffectStat.Attack];
+            Attackstrong += _EffectStat[(int)Shared.YMStatType.STRONG];
 
             int Criticalpercent = CriticalPercent;
             bool Critical = false;
@@ -523,7 +523,7 @@ public class YMCharacterObject : YMGameObject
         }
 
         // Effect
-        if(AttackTile.BGTileData.DrillTileEffect != Shared.YMBGTileEffect.YMTL_NONE)
+        if(AttackTile.BGTileData.DrillTileEffect != Shared.YMTileEffect.YMTE_NONE)
         {
             Vector3 Pos = AttackTile.GetSpritePos();
             // Tile sprite positions are 80 units below the standing surface; the same +80 offset
@@ -678,6 +678,25 @@ public class YMCharacterObject : YMGameObject
         }
         OutTile = HitTile;
         return true;
+    }
+    /// <summary>
+    /// Looks straight down from the centre x of the character's cell, as the falling ray does. True
+    /// when the top of the tile found (sprite y + 80) lies no more than 10 units below the
+    /// character; HitPos is the character position on that top.
+    /// </summary>
+    protected bool CheckFloor(out Vector3 HitPos, out YMTile Tile)
+    {
+        HitPos = _RealPosition;
+
+        YMPoint CenterPoint = YMGlobalFunc.YMConvertYMVector3ToPoint(_RealPosition);
+        Vector3 CheckPos = _RealPosition;
+        CheckPos.x = YMGlobalFunc.YMConvertYMPointToVector3(CenterPoint, _PosZ).x;
+
+        if (RayCast(CheckPos, -Vector3.up, out Tile, 1000f) == false)
+            return false;
+
+        HitPos.y = Tile.GetSpritePos().y + 80f;
+        return HitPos.y >= _RealPosition.y - 10f;
     }
     /// <summary>
     /// Casts from every start point and keeps the nearest hit in the travel direction: the smallest

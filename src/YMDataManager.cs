@@ -45,8 +45,8 @@ public class YMDataManager : YMManager
     {
         // Unassigned slots stay null; LoadData skips them and GetData returns null for them.
         _DataTables[(int)Shared.YMDataTable.YMDT_MAP] = new YMMapTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_TILE_BG] = new YMTileBGTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_TILE_ITEM] = new YMTileItemTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_BG_TILE] = new YMTileBGTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_ITEM_TILE] = new YMTileItemTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_TILE_DEPTH] = new YMTileDepthTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_ITEM] = new YMItemTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_EXP] = new YMExpTable();
@@ -55,27 +55,27 @@ public class YMDataManager : YMManager
         _DataTables[(int)Shared.YMDataTable.YMDT_CHARACTER] = new YMCharacterTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_MONSTER] = new YMMonsterTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_TILEDATA] = new YMTileDataTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_BG] = new YMBackgroundTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_BACKGROUND] = new YMBackgroundTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_ENCHANT] = new YMEnchantTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_CHANGEITEMBUY] = new YMChangeBuyItemTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_ITEMEFFECT] = new YMItemEffectTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_LOCALIZATION_STRING] = new YMLocalizationTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_CHANGE_ITEM] = new YMChangeBuyItemTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_ITEM_EFFECT] = new YMItemEffectTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_LOCALIZATION] = new YMLocalizationTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_GACHA] = new YMGachaTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_QUEST] = new YMQuestTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_REWARD] = new YMRewardTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_COMPOSE] = new YMComposeTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_ITEMEXP] = new YMItemExpTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_BGOBJECT] = new YMBGObjectTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_RECHARGEITEM] = new YMRechargeItemTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_ITEM_EXP] = new YMItemExpTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_BG_OBJECT] = new YMBGObjectTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_RECHARGE_ITEM] = new YMRechargeItemTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_ACHIEVEMENTS] = new YMAchievementsTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_RANDOMBOX] = new YMRandomBoxTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_WORDFILTERING] = new YMWordFilteringTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_RANKREWARD] = new YMRankRewardTable();
-        _DataTables[(int)Shared.YMDataTable.YMDT_ITEMINFO] = new YMItemInfoTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_RANDOM_BOX] = new YMRandomBoxTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_WORD_FILTERING] = new YMWordFilteringTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_RANK_REWARD] = new YMRankRewardTable();
+        _DataTables[(int)Shared.YMDataTable.YMDT_ITEM_INFO] = new YMItemInfoTable();
         _DataTables[(int)Shared.YMDataTable.YMDT_ENCHANT_GRADE] = new YMEnchantGradeTable();
 
         // GetString reads this field directly, so it throws if called before Initialize.
-        _LocalizationTable = _DataTables[(int)Shared.YMDataTable.YMDT_LOCALIZATION_STRING] as YMLocalizationTable;
+        _LocalizationTable = _DataTables[(int)Shared.YMDataTable.YMDT_LOCALIZATION] as YMLocalizationTable;
 
         return true;
     }
@@ -146,7 +146,7 @@ public class YMDataManager : YMManager
 
         // StringType indexes each language's array; a language with no branch here falls back to
         // the bare ID.
-        if (YMSettingManager.GetInstance().GetLanguage() == YMLanguage.YML_KOREA)
+        if (YMSettingManager.GetInstance().GetLanguage() == YMLanguage.YML_KOREAN)
         {
             return _LocalizationTable.TableData[ID].Korea[(int)StringType];
         }

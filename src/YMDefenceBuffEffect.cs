@@ -55,7 +55,7 @@ public class YMDefenceBuffEffect : YMCharacterEffectBase {
 		}
 
         _AddDefence = (int)((int)_CharacterObject.CharacterDefense * _Percent);
-        _CharacterObject._EffectStat[(int)YMPlayerInfoStat.DEFENSE] += _AddDefence;
+        _CharacterObject._EffectStat[(int)YMStatType.DEFENCE] += _AddDefence;
 
 		_IsActive = true;
 		
@@ -71,8 +71,8 @@ public class YMDefenceBuffEffect : YMCharacterEffectBase {
         // never double counts.
         int UpdateAddDefense = (int)((int)_CharacterObject.CharacterDefense * _Percent);
         if (UpdateAddDefense != _AddDefence) {
-            _CharacterObject._EffectStat[(int)YMPlayerInfoStat.DEFENSE] -= _AddDefence;
-            _CharacterObject._EffectStat[(int)YMPlayerInfoStat.DEFENSE] += UpdateAddDefense;
+            _CharacterObject._EffectStat[(int)YMStatType.DEFENCE] -= _AddDefence;
+            _CharacterObject._EffectStat[(int)YMStatType.DEFENCE] += UpdateAddDefense;
 
             _AddDefence = UpdateAddDefense;
         }
@@ -94,7 +94,7 @@ public class YMDefenceBuffEffect : YMCharacterEffectBase {
 
         // Removes exactly the amount that was added. Zeroing it prevents a second subtraction on
         // another Deactivate.
-        _CharacterObject._EffectStat[(int)YMPlayerInfoStat.DEFENSE] -= _AddDefence;
+        _CharacterObject._EffectStat[(int)YMStatType.DEFENCE] -= _AddDefence;
         _AddDefence = 0;
 	}
 }

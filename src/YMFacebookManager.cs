@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using YMPacket;
 
 /// <summary>
 /// Facebook sign-in. On success it stores the user ID and records the login type both in

@@ -64,9 +64,9 @@ public class YMGameScene : YMBaseScene
         int mapIndex = YMMapManager.GetInstance().CurrentMapIndex;
         YMIgawManager.FirstTimeExperience(YMIGADefine.Stage + mapIndex);
 
-        UIGameScene = FindObjectOfType(typeof(YMUIGameScene)) as YMUIGameScene;
-        _UIMenu = FindObjectOfType(typeof(YMUIMenu)) as YMUIMenu;
-        UIPlayerWordBouble = FindObjectOfType(typeof(YMUIPlayerWordBouble)) as YMUIPlayerWordBouble;
+        UIGameScene = UnityEngine.Object.FindObjectOfType(typeof(YMUIGameScene)) as YMUIGameScene;
+        _UIMenu = UnityEngine.Object.FindObjectOfType(typeof(YMUIMenu)) as YMUIMenu;
+        UIPlayerWordBouble = UnityEngine.Object.FindObjectOfType(typeof(YMUIPlayerWordBouble)) as YMUIPlayerWordBouble;
         _ExitScene = false;
         _ExitTime = 0.0f;
         _ForceExitScene = false;
@@ -626,7 +626,7 @@ public class YMGameScene : YMBaseScene
 
         if (null == _Camera)
         {
-            _Camera = FindObjectOfType(typeof(tk2dCamera)) as tk2dCamera;
+            _Camera = UnityEngine.Object.FindObjectOfType(typeof(tk2dCamera)) as tk2dCamera;
         }
 
         if (null == _Camera)

@@ -151,9 +151,9 @@ public class YMGlobalUI : MonoBehaviour {
 		if (GlobalAudioListener != null)
 			GlobalAudioListener.enabled = true;
 
-		// With the BGM option set to none, nothing starts, and music already playing is left as it
+		// With the BGM option set to off, nothing starts, and music already playing is left as it
 		// is.
-		if (YMSettingManager.GetInstance().GetBGMSetting() == OPTION_SOUND_SETTING.OPTION_SOUND_NONE )
+		if (YMSettingManager.GetInstance().GetBGMSetting() == YMSetting.YM_OFF )
 			return;
 
 		_AudioSource.clip = BGMLobby;

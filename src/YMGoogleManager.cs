@@ -3,6 +3,7 @@ using System.Collections;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
+using YMPacket;
 
 /// <summary>
 /// Google Play Games sign-in through Unity's Social API.

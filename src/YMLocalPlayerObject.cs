@@ -1096,7 +1096,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
             // 15% of base max O2. Every 200 points of rating lower the drain by 1, but the drain
             // never falls under 0.5. Example: table drain 10, defence 100 at depth 150, base max
             // O2 200 gives 10 + 30 - 0.5 = 39.5 per second.
-            int depth = (int)(CharacterDefense + _EffectStat[(int)SkillAbilityType.Def]);
+            int depth = (int)(CharacterDefense + _EffectStat[(int)YMStatType.DEFENCE]);
             if(depth < SaveDepth) {
                 DecO2Value += _PlayerInfo.MaxO2 * 0.15f;
             }
@@ -1154,7 +1154,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 				if (Target == YMItemTarget.YMIT_SELF || Target == YMItemTarget.YMIT_EVERY) {
 					if(_CharacterEffectManager.ActiveEffect(EffectTable.TableData[EffectID].EffectType, EffectID, Param) == true) {
                         if(IncreaseCount == true) {
-                            YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_ITEM_USE, ItemID);
+                            YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_USE_ITEM, ItemID);
                         }
 						return true;
 					}
@@ -1186,7 +1186,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
         // Respawn is allowed 300 seconds after death. The game-over popup shows only after the map
         // save succeeds.
         YMUserDataManager.GetInstance().PlayerRespawnTime = System.DateTime.Now.AddSeconds(300);
-        YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_PLAYER_DIE);
+        YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_DIE);
         YMSaveManager.GetInstance().SaveNetworkMap(DieSaveAckEvent);
     }
     
@@ -1343,7 +1343,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 		CharacterDex = _PlayerInfo.CharacterLevel;		
 		
 		DrillLevel = 0;
-		long WeaponUsn = YMUserDataManager.GetInstance().UserInfo.EquipItem[(int)NEquipItemType.DRILL];
+		long WeaponUsn = YMUserDataManager.GetInstance().UserInfo.EquipItem[(int)YMUserEquipType.YMUET_ITEM0];
 		if (WeaponUsn > 0) {
 			YMBagItemObject WeaponItemObject = YMBagManager.GetInstance().GetBagItem(WeaponUsn);
 			if (WeaponItemObject != null) {				
@@ -1357,7 +1357,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 		}
 
 		DefenseLevel = 0;
-		long DefenseUsn = YMUserDataManager.GetInstance().UserInfo.EquipItem[(int)NEquipItemType.ARMOR];
+		long DefenseUsn = YMUserDataManager.GetInstance().UserInfo.EquipItem[(int)YMUserEquipType.YMUET_ITEM2];
 		if (DefenseUsn > 0) {			
 			YMBagItemObject DefenseItemObject = YMBagManager.GetInstance().GetBagItem(DefenseUsn);
 			if (DefenseItemObject != null) {
@@ -1416,7 +1416,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 	public void PlayBGM(AudioClip Sound) {
 		YMSetting Setting = YMSettingManager.GetInstance().GetBGMSetting();
 
-		if (Setting == YMSetting.OFF) {
+		if (Setting == YMSetting.YM_OFF) {
 			return;
 		}
 
@@ -1433,7 +1433,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 	public void PlaySound(AudioClip Sound, float volumeScale = 1.0f) {
 		YMSetting Setting = YMSettingManager.GetInstance().GetEffectSetting();
 
-		if (Setting == YMSetting.OFF) {
+		if (Setting == YMSetting.YM_OFF) {
 			return;
 		}
 		
@@ -1451,7 +1451,7 @@ public class YMLocalPlayerObject : YMPlayerObject {
 
 		YMSetting Setting = YMSettingManager.GetInstance().GetEffectSetting();
 
-		if (Setting == YMSetting.OFF) {
+		if (Setting == YMSetting.YM_OFF) {
 			return;
 		}
 		
@@ -1627,10 +1627,10 @@ public class YMLocalPlayerObject : YMPlayerObject {
     /// uses it.
     /// </summary>
     public int GetMaxO2() {
-        return _PlayerInfo.MaxO2 + _EffectStat[(int)SkillAbilityType.Hp];
+        return _PlayerInfo.MaxO2 + _EffectStat[(int)YMStatType.O2];
     }
     public int GetDefense() {
-        return (int)CharacterDefense + _EffectStat[(int)SkillAbilityType.Def];
+        return (int)CharacterDefense + _EffectStat[(int)YMStatType.DEFENCE];
     }
     #endregion // Methods
 }

@@ -43,12 +43,13 @@ public class YMLoginServer : YMNetworkBase<YMLoginServer>
         // Korean clients use port 50003; every other language uses 60003.
         int Port = 50003;
 
-        connectIP = "203.0.113.10";
-        if (YMManagerOfManager.GetInstance().Language != YMLanguageType.eKorean)
+        connectIP = YMSettingManager.GetInstance().ReadSetting(SettingNames.LoginServerHost, "203.0.113.10");
+        if (YMManagerOfManager.GetInstance().Language != YMLanguage.YML_KOREAN)
         {
 			// 한국어가 아닌 별도의 언어이면 포트를 60003으로 변경
 			Port = 60003;
         }
+        Port = YMSettingManager.GetInstance().GetSettingIni().ReadValueInt(SettingNames.LoginServerPort, Port);
 
         NetworkHandler = new YMLoginNetworkHandler();
         // The handler is created before connecting so connection callbacks always have a handler

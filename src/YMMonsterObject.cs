@@ -210,7 +210,7 @@ public class YMMonsterObject : YMCharacterObject {
 				// the same monster keep separate counters.
 				if(IsRare) MonsterID = _MonsterTableData.MonsterID + 10000;
 
-				YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER_HUNTING_COUNT_BY_MONSTER_ID, MonsterID);
+				YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER, MonsterID);
 
 				YMUserDataManager.GetInstance().ClearStage = true;
 
@@ -234,7 +234,7 @@ public class YMMonsterObject : YMCharacterObject {
 		}
 		else if(_MonsterTableData.IsTutorial == false)
 		{
-			YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER_HUNTING_COUNT_BY_MONSTER_ID, _MonsterTableData.MonsterID + 10000);
+			YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER, _MonsterTableData.MonsterID + 10000);
 		}
 		
 		// 데미지 관련 체크

@@ -75,7 +75,7 @@ public class NetClientDefine
 		if(ConnectType == YMWebConnectType.WEB_SERVER_1)
 		{
 			TempURL.Append("http://");
-			TempURL.Append(WebServerIP);
+			TempURL.Append(YMSettingManager.GetInstance().ReadSetting(SettingNames.WebServerHost, WebServerIP));
 			TempURL.Append(WebUrl);
 			return TempURL.ToString();
 		}

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Shared;
 
 /// <summary>
 /// A singleton overlay shown while waiting on the network. It is created the first time it is

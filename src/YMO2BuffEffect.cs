@@ -45,7 +45,7 @@ public class YMO2BuffEffect : YMCharacterEffectBase
         {
             // Example: MaxO2 120 at 0.25 adds 30, truncated toward zero.
             _AddO2 = (int)((int)LocalPlayer.GetPlayerInfo().MaxO2 * _Percent);
-            _CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_O2] += _AddO2;
+            _CharacterObject._EffectStat[(int)Shared.YMStatType.O2] += _AddO2;
         } 
 
 		_IsActive = true;
@@ -66,8 +66,8 @@ public class YMO2BuffEffect : YMCharacterEffectBase
             int NewAddO2 = (int)((int)LocalPlayer.GetPlayerInfo().MaxO2 * _Percent);
             if (NewAddO2 != _AddO2)
             {
-                _CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_O2] -=  _AddO2;
-                _CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_O2] += NewAddO2; 
+                _CharacterObject._EffectStat[(int)Shared.YMStatType.O2] -=  _AddO2;
+                _CharacterObject._EffectStat[(int)Shared.YMStatType.O2] += NewAddO2; 
                 _AddO2 = NewAddO2;
             } 
         }
@@ -87,7 +87,7 @@ public class YMO2BuffEffect : YMCharacterEffectBase
 
         // Subtracts exactly what was added; _AddO2 must match the applied amount or the stat
         // drifts.
-        _CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_O2] -= _AddO2;	
+        _CharacterObject._EffectStat[(int)Shared.YMStatType.O2] -= _AddO2;	
         _AddO2 = 0;
     }
 }

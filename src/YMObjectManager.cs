@@ -210,7 +210,7 @@ public class YMObjectManager : YMManager
         
         // Static monsters get zero speed and default movers use the table speed; any other move
         // type keeps the component's own value.
-        if(Data.MonsterMoveType == Shared.YMMonsterMoveType.YMMMT_STATIC)
+        if(Data.MonsterMoveType == Shared.YMMonsterMoveType.YMMMT_NONE)
         {
             MonsterObject.MaxCharacterSpeed =  0.0f;
         }

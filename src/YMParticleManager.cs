@@ -108,9 +108,9 @@ public class YMParticleManager : YMManager
 
     public override bool Initialize()
     {
-        // Covers each tile effect from EARTH up to but not including CHARACTER, preloading the
+        // Covers each tile effect from EARTH up to but not including MAX, preloading the
         // down, left and right drill particles for each.
-        for (int nType = (int)Shared.YMTileEffect.YMTE_EARTH; nType < (int)Shared.YMTileEffect.YMTE_CHARACTER; ++nType)
+        for (int nType = (int)Shared.YMTileEffect.YMTE_EARTH; nType < (int)Shared.YMTileEffect.YMTE_MAX; ++nType)
         {
             string ParticleName;
 

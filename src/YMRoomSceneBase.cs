@@ -130,12 +130,12 @@ public class YMRoomSceneBase : YMBaseScene
 	{
 		switch( PacketType )
 		{
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_EXITROOM_RESULT:		return	MM_SCExitRoomResult( RecvBuffer );
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_INSERTROOM_RESULT:		return	MM_SCInsertRoomResult( RecvBuffer );
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_GETPRESENT_ACK:		return	MM_SCGetPresentAck( RecvBuffer );
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_CHANGECHARACTER_ACK:	return	MM_SCChangeCharacterAck( RecvBuffer );
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_CREATEROOM_RESULT:		return	MM_SCCreateRoomResult( RecvBuffer );
-			case (int)YMMMPACKET_TYPE.YMMMPKT_SC_KAKAOMESSAGE_ACK:		return	MM_SCKakaoMessageAck( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_EXIT_ROOM_RESULT:		return	MM_SCExitRoomResult( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_INSERT_ROOM_RESULT:		return	MM_SCInsertRoomResult( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_GET_PRESENT_ACK:		return	MM_SCGetPresentAck( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_CHANGE_CHARACTER_ACK:	return	MM_SCChangeCharacterAck( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_CREATE_ROOM_RESULT:		return	MM_SCCreateRoomResult( RecvBuffer );
+			case (int)YMMMPacketType.YMMMPT_SC_KAKAO_MESSAGE_ACK:		return	MM_SCKakaoMessageAck( RecvBuffer );
 		}
 		
 		return	1;

@@ -117,7 +117,7 @@ public class YMSaveManager : YMManager
     /// Returns false without sending when offline. In that case a save is queued to run after the
     /// reconnect, with the waiting message shown until then.
     /// </summary>
-    public bool SaveNetworkMap(DelegateMethod SaveAckEvent)
+    public bool SaveNetworkMap(DelegateMethod SaveAckEvent = null)
     {
         if (!MonoSingleton<YMMMServer>.Instance.IsConnected())
         { 

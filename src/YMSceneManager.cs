@@ -58,8 +58,8 @@ public class YMSceneManager : YMManager
         // 씬들을 여기서 생성하면 됩니다.
         _Scenes[(int) YMScenes.YMS_LOGIN] = new YMLoginScene();
         _Scenes[(int) YMScenes.YMS_LOBBY] = new YMLobbyScene();
-        _Scenes[(int) YMScenes.YMS_ROOM] = new YMSingleRoomScene();
-        _Scenes[(int) YMScenes.YMS_MAP_SELECT] = new YMSingleMapSelectScene();
+        _Scenes[(int) YMScenes.YMS_SINGLE_ROOM] = new YMSingleRoomScene();
+        _Scenes[(int) YMScenes.YMS_SINGLE_MAP] = new YMSingleMapSelectScene();
         _Scenes[(int) YMScenes.YMS_LOADING] = new YMLoadingScene();
         _Scenes[(int) YMScenes.YMS_GAME] = new YMGameScene();
 		_Scenes[(int) YMScenes.YMS_EXIT] = new YMExitScene();

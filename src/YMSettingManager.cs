@@ -30,6 +30,11 @@ public class SettingNames{
 	public static readonly string IsClearTutorial01 = "IsClearTutorial01";
 	
 	public static readonly string LoginType = "LoginType";
+
+	// Server addresses; the code's own addresses apply where these keys are absent.
+	public static readonly string LoginServerHost = "LoginServerHost";
+	public static readonly string LoginServerPort = "LoginServerPort";
+	public static readonly string WebServerHost = "WebServerHost";
 }
 
 
@@ -41,7 +46,7 @@ internal class YMSettingManager : YMManager
 	private YMSetting _BGMSetting = YMSetting.YM_ON;
 	private YMSetting _PushSetting = YMSetting.YM_ON;
 	private bool _IsTermsOfUse = false;
-	private YMLanguage _Language = YMLanguage.YM_KOR;
+	private YMLanguage _Language = YMLanguage.YML_KOREAN;
 	
 	
     private bool _IsPopupTutorial = true;

@@ -20,7 +20,7 @@ public class YMSingleMapSelectScene : YMBaseScene
 	// UI 에서 호출 할 함수
 	public	void		GameStart()
 	{
-		// Sends an empty start request; the reply arrives as YMMMPKT_SC_STARTGAME_RESULT.
+		// Sends an empty start request; the reply arrives as YMMMPT_SC_GAME_START_RESULT.
 		YMMMPacketStartGame	packet = new YMMMPacketStartGame();
 		
 		MonoSingleton<YMMMServer>.Instance.Send( packet );
@@ -65,9 +65,9 @@ public class YMSingleMapSelectScene : YMBaseScene
 		switch( PacketType )
 		{
 		// The single room scene forwards these same three packet types here.
-		case (int)YMMMPACKET_TYPE.YMMMPKT_SC_SELECTMAP_RESULT:		return	MM_SCSelectMapResult( RecvBuffer );
-		case (int)YMMMPACKET_TYPE.YMMMPKT_SC_STARTGAME_RESULT:		return	MM_SCGameStartResult( RecvBuffer );
-		case (int)YMGSPACKET_TYPE.YMGSPKT_SC_LOGIN_RESULT:			return	GS_SCLoginResult( RecvBuffer );
+		case (int)YMMMPacketType.YMMMPT_SC_SELECT_MAP_RESULT:		return	MM_SCSelectMapResult( RecvBuffer );
+		case (int)YMMMPacketType.YMMMPT_SC_GAME_START_RESULT:		return	MM_SCGameStartResult( RecvBuffer );
+		case (int)YMGSPacketType.YMGSPT_SC_LOGIN_RESULT:			return	GS_SCLoginResult( RecvBuffer );
 		}
 		
 		

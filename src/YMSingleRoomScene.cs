@@ -125,9 +125,9 @@ public class YMSingleRoomScene : YMRoomSceneBase
 		{
 		// These replies are handled by the map select scene's handlers, so both scenes behave the
 		// same; -1 if that scene is not registered.
-		case (int)YMMMPACKET_TYPE.YMMMPKT_SC_SELECTMAP_RESULT:		return	MM_SCSelectMapResult( RecvBuffer );
-		case (int)YMMMPACKET_TYPE.YMMMPKT_SC_STARTGAME_RESULT:		return	MM_SCGameStartResult( RecvBuffer );
-		case (int)YMGSPACKET_TYPE.YMGSPKT_SC_LOGIN_RESULT:			return	GS_SCLoginResult( RecvBuffer );
+		case (int)YMMMPacketType.YMMMPT_SC_SELECT_MAP_RESULT:		return	MM_SCSelectMapResult( RecvBuffer );
+		case (int)YMMMPacketType.YMMMPT_SC_GAME_START_RESULT:		return	MM_SCGameStartResult( RecvBuffer );
+		case (int)YMGSPacketType.YMGSPT_SC_LOGIN_RESULT:			return	GS_SCLoginResult( RecvBuffer );
 		}
 		
 		// Other packet types fall back to the base room handlers.

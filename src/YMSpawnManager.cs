@@ -85,7 +85,7 @@ public class YMSpawnManager : YMManager
 		// Only monster spawns are recorded. Other types are dropped but still return true.
 		switch (SpawnInfo.Type)
 		{
-			case (byte)YMObjectSpawnType.YMST_MONSTER :
+			case (byte)YMObjectSpawnType.MONSTER :
 				YMMonsterSpawnInfo MonsterSpawnInfo = new YMMonsterSpawnInfo();
 				MonsterSpawnInfo.SpawnInfo = SpawnInfo;
 				

@@ -38,7 +38,7 @@ public class YMStrongBuffEffect : YMCharacterEffectBase
 		    _PowerParticle.SetActive(true);
 
 		_AddStrong = (int)((int)_CharacterObject.CharacterStrong * _Percent);
-		_CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_STRONG] += _AddStrong;
+		_CharacterObject._EffectStat[(int)Shared.YMStatType.STRONG] += _AddStrong;
 		_IsActive = true;
         return true;
 	}
@@ -54,8 +54,8 @@ public class YMStrongBuffEffect : YMCharacterEffectBase
 		int NewAddStrong = (int)((int)_CharacterObject.CharacterStrong * _Percent);
 		if(NewAddStrong != _AddStrong)
 		{
-			_CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_STRONG] -=  _AddStrong;
-			_CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_STRONG] += NewAddStrong; 
+			_CharacterObject._EffectStat[(int)Shared.YMStatType.STRONG] -=  _AddStrong;
+			_CharacterObject._EffectStat[(int)Shared.YMStatType.STRONG] += NewAddStrong; 
 			_AddStrong = NewAddStrong;
 		}
         
@@ -73,7 +73,7 @@ public class YMStrongBuffEffect : YMCharacterEffectBase
 	        _PowerParticle.SetActive(false);
 
         // Takes back exactly the amount recorded as added, then clears it.
-        _CharacterObject._EffectStat[(int)Shared.YMStatus.YMS_STRONG] -= _AddStrong;	
+        _CharacterObject._EffectStat[(int)Shared.YMStatType.STRONG] -= _AddStrong;	
         _AddStrong = 0;
     }
 }

@@ -221,13 +221,13 @@ public class YMTile
                 {
                     LocalPlayerObject.AddScore(BGTileData.Score);
                     LocalPlayerObject.AddExp(BGTileData.Exp);
-                    YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_BG_TILE, BGTileData.TileID);
+                    YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_TILE_BG, BGTileData.TileID);
 
                     if (null != ItemTileData)
                     {
                         LocalPlayerObject.AddScore(ItemTileData.Score);
                         LocalPlayerObject.AddExp(ItemTileData.Exp);
-                        YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_ITEM_TILE, ItemTileData.TileID);
+                        YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_TILE_ITEM, ItemTileData.TileID);
                     }
                 }
                 #endregion
@@ -349,7 +349,7 @@ public class YMTile
                         LocalPlayerObject.PlaySound(YMGlobalUI.GetInstance().SoundPickupMineral, 1.0f);
                         #endregion
                     }
-                    YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_PIECE_ITEM, ItemTileData.ReceiveItemID);
+                    YMUserCounterManager.GetInstance().IncreaseCount(YMPacket.YMCounterType.YMCT_MINERAL, ItemTileData.ReceiveItemID);
                 }
                 #endregion
             }

@@ -331,7 +331,7 @@ public class YMTutorialScene02 : YMTutorialSceneBase
 			}
 		}
 
-		UIBagPopup.TabClick((int)YMItemType.YMIT_MATERIAL);
+		UIBagPopup.TabClick((int)YMUIBagTabType.ITEM);
 		UIBagPopup.SelectTabItem(RandomBoxItemID);
 		
 		yield return StartCoroutine(UISelectionObject(UIBagPopup.UIUseButton));
@@ -561,7 +561,7 @@ public class YMTutorialScene02 : YMTutorialSceneBase
 			}
 		}
 
-		while(UIMineralEnchantPopup.CurrentTabType != EnchantTabType.LEVEL_UP) {
+		while(UIMineralEnchantPopup.CurrentTabType != YMUIMineralEnchantTabType.MINERAL_LEVEL_UP) {
 			yield return null;
 		}
 

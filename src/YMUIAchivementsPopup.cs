@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using YMPacket;
 using YMDebugDLL;
+using Shared;
 
 /// <summary>
 /// Achievements list for choosing the displayed title; the choice is sent when the popup closes.

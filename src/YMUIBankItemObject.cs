@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using YMDebugDLL;
+using YMPacket;
 
 /// <summary>
 /// One row in the bank popup; _IsBagItem means the row is on the bag side and a click moves it into

@@ -112,7 +112,7 @@ public class YMUICashShopPopup : YMUIPopup {
 
         // Only items with no open type or the shared mobile store type are listed; any other type
         // is hidden.
-        if (Shared.YMStoreOpenType.STORE_NONE == ItemTableData.StoreOpenType) {
+        if (Shared.YMStoreOpenType.STORE_ALL == ItemTableData.StoreOpenType) {
             return true;
         }
 

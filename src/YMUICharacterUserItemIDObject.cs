@@ -8,7 +8,7 @@ using YMDebugDLL;
 public class YMUICharacterUserItemIDObject : MonoBehaviour 
 {
 	public int DefaultItemID = 0;												// 기본도구 ID
-	public YMUserEquipType UserEquipType = YMUserEquipType.YMUE_MAX;			// 유저 장비 타입
+	public YMUserEquipType UserEquipType = YMUserEquipType.YMUET_ITEM_MAX;			// 유저 장비 타입
 
 	private YMUIIconObject _UIIconObject = null;
 

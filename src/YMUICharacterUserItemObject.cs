@@ -6,7 +6,7 @@ using YMPacket;
 // <유저 장비 오브젝트> 
 public class YMUICharacterUserItemObject : MonoBehaviour 
 {
-	public YMUserEquipType UserEquipType = YMUserEquipType.YMUE_MAX;			// 유저 장비 타입
+	public YMUserEquipType UserEquipType = YMUserEquipType.YMUET_ITEM_MAX;			// 유저 장비 타입
 	public UISprite BGSprite = null;															// BG 스프라이트
 
 	private YMUIIconObject _UIIconObject = null;

@@ -113,7 +113,7 @@ public class YMUIChat : MonoBehaviour
         // colour" when a message is received.
         int ChatColor = 0;
         long ChatColorItemUniqueID = 0;
-        YMBagItemObject ChatColorItem = YMBagManager.GetInstance().GetSameItem((uint)YMUIChangeChatColorPopup.ChangeChatColorItemID);
+        YMBagItemObject ChatColorItem = YMBagManager.GetInstance().GetSameItem(YMUIChangeChatColorPopup.ChangeChatColorItemID);
         if(ChatColorItem != null && YMGlobalFunc.IsProidTimeEnd(ChatColorItem) == false)
         {
             int SelectColorIndex = PlayerPrefs.GetInt(SettingNames.ChangeChatColor , 0);

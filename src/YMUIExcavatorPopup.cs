@@ -39,7 +39,7 @@ public class YMUIExcavatorPopup : YMUIPopup
         List<YMBagItemObject> ItemRechargeObjects = new List<YMBagItemObject>();
         for (int i = 0; i < BagItemObjects.Count; i++)
         {
-            if (BagItemObjects[i].ItemTableData.SubItemType == (byte)YMRechargeItemType.YMRIT_EXCAVATOR)
+            if (BagItemObjects[i].ItemTableData.SubItemType == (byte)YMSubItemTypeRechargeItem.YMSTRI_EXCAVATOR)
             {
                 ItemRechargeObjects.Add(BagItemObjects[i]);
             }

@@ -28,7 +28,7 @@ public class YMUIFreeCashPopup : YMUIPopup
         base.Initialize(UIPopupInfo);
         _UIPopupInfo = (UIPopupInfo as YMUIFreeCashPopupInfo);
         FreeCashItemObject1.gameObject.SetActive(true);
-        if (YMManagerOfManager.GetInstance().Language == YMLanguageType.Korean)
+        if (YMManagerOfManager.GetInstance().Language == YMLanguage.YML_KOREAN)
         {
             FreeCashItemObject2.gameObject.SetActive(true);
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using YMPacket;
+using Shared;
 
 /// <summary>
 /// Popup showing a reward item icon; an animation event destroys it.

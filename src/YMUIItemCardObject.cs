@@ -74,7 +74,7 @@ public class YMUIItemCardObject : MonoBehaviour {
 	/// level cache. Because SetCardItem does not store Level, a level change alone still passes the
 	/// early return.
 	/// </summary>
-	public void SetCardItem(int ItemID, int Level, int EnchantCount, bool Enable = true )
+	public void SetCardItem(int ItemID, int Level, int EnchantCount = 0, bool Enable = true )
 	{
 		if(_BeforeItemID == ItemID && _BeforeEnable == Enable && _BeforeLevel == Level && _BeforeEnchantCount == EnchantCount)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using YMPacket;
 
 /// <summary>
 /// Lists the item table entries matching the popup's equip type as cards, refreshing them whenever
@@ -63,10 +64,10 @@ public class YMUIItemPopup : YMUIPopup
 
         foreach ( var index in itemTable.TableData )
         {
-            if ( _UIPopupInfo.EquipType == YMEquipType.YMET_NONE )
+            if ( _UIPopupInfo.EquipType == YMEquipType.YMUET_EQUIP_NONE )
             {
                 if ( index.Value.ItemType      == YMPacket.YMItemType.YMIT_USE_ITEM &&
-                     index.Value.EquipType     == YMEquipType.YMET_NONE ) 
+                     index.Value.EquipType     == YMEquipType.YMUET_EQUIP_NONE ) 
                 {
                     _TypeItems.Add( index.Value );
                 }
@@ -105,7 +106,7 @@ public class YMUIItemPopup : YMUIPopup
             {
                 GameObject newItemObject = null;
 
-                if ( _UIPopupInfo.EquipType == YMEquipType.YMET_NONE )
+                if ( _UIPopupInfo.EquipType == YMEquipType.YMUET_EQUIP_NONE )
                 {
                     newItemObject = NGUITools.AddChild( ParentObject.gameObject, EtcCardItemObjetPrefab );   
                 }

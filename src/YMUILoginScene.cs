@@ -74,7 +74,7 @@ public class YMUILoginScene : MonoBehaviour
         // A missing setting reads as 0, which is cast to YMLoginType, so a first launch takes the
         // enum member whose value is 0.
         YMUserDataManager.GetInstance().LoginType = (YMPacket.YMLoginType)PlayerPrefs.GetInt(SettingNames.LoginType, 0);
-        if (YMUserDataManager.GetInstance().LoginType != YMPacket.YMLoginType.YMLT_GUEST)
+        if (YMUserDataManager.GetInstance().LoginType != YMPacket.YMLoginType.YMLT_NONE)
         {
             // Any saved type other than guest arms an automatic login that waits for resource
             // loading to finish.
@@ -99,7 +99,7 @@ public class YMUILoginScene : MonoBehaviour
 
     void UpdateExtraLoginObjects()
     {
-        if (YMUserDataManager.GetInstance().LoginType == YMLoginType.YMLT_GUEST)
+        if (YMUserDataManager.GetInstance().LoginType == YMLoginType.YMLT_NONE)
         {
             ExtraLoginObjects.gameObject.SetActive(true);
             StartTextLabel.text = YMDataManager.GetInstance().GetString(547, "시 작 (Guest)", YMLanguageType.Language);
@@ -134,7 +134,7 @@ public class YMUILoginScene : MonoBehaviour
             }
         }
 
-        if (Language == YMLanguage.Language)
+        if (Language == YMLanguage.YML_KOREAN)
         {
             SponsorLogoObjects.gameObject.SetActive(true);
         }

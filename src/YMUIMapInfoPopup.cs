@@ -256,14 +256,14 @@ public class YMUIMapInfoPopup : YMUIPopup
 					int ReceiveItemID = 0;
 					// Tiles with a create type yield only when it matches the map: rare tiles on
 					// rare maps, normal tiles on normal maps; tiles of type none always yield.
-					if (ItemTileTable.TableData[TileInfo.ItemTileID].CreateType != YMCreateItemTileType.YMITT_NONE)
+					if (ItemTileTable.TableData[TileInfo.ItemTileID].CreateType != YMCreateItemTileType.YMITT_DEFAULT)
 					{
 						if (MapTableData.MapType == YMMapType.YMMT_RARE &&
 						    ItemTileTable.TableData[TileInfo.ItemTileID].CreateType == YMCreateItemTileType.YMITT_RARE)
 						{
 							ReceiveItemID = ItemTileTable.TableData[TileInfo.ItemTileID].ReceiveItemID;
 						}
-						else if (MapTableData.MapType == YMMapType.YMMT_NORMAL &&
+						else if (MapTableData.MapType == YMMapType.YMMT_DEFAULT &&
 						         ItemTileTable.TableData[TileInfo.ItemTileID].CreateType == YMCreateItemTileType.YMITT_NORMAL)
 						{
 							ReceiveItemID = ItemTileTable.TableData[TileInfo.ItemTileID].ReceiveItemID;

@@ -17,7 +17,7 @@ public class YMUIMessageBoxInfo : YMUIPopupInfo
 	{
 		_MessageBoxType = MessageBoxType;
 		
-		if (_MessageBoxType == YMMessageBoxType.YMMBT_ONLY_OK)
+		if (_MessageBoxType == YMMessageBoxType.YMMBT_OK)
 		{
 			UIPoupPrefab = YMGlobalUI.GetInstance().MessageBoxPrefab;
 		}

@@ -19,7 +19,7 @@ public class YMUIMineralItemCardObject : MonoBehaviour
 
 	public YMBagItemObject _BagItemObject { get; private set; }
 	private YMUIMineralPopup _UIMineralPopup = null;
-	private YMUserEquipType _UserEquipType = YMUserEquipType.YMUET_WEAPON;
+	private YMUserEquipType _UserEquipType = YMUserEquipType.YMUET_ITEM0;
 	private YMUIItemCardObject _UIItemCardObject = null;
 
 	public void Initialize(YMUIMineralPopup UIMineralPopup, YMBagItemObject BagItemObject)

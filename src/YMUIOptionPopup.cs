@@ -151,7 +151,7 @@ public class YMUIOptionPopup : YMUIPopup
         }
 
 		// 언어에 따라 보여주지 않는다.
-		if(YMManagerOfManager.GetInstance().Language != YMLanguageCode.YMLC_KO_KR)
+		if(YMManagerOfManager.GetInstance().Language != YMLanguage.YML_KOREAN)
 		{
 			GameServiceObjects.gameObject.SetActive(false);
 		}
@@ -327,7 +327,7 @@ public class YMUIOptionPopup : YMUIPopup
     {
         YMDebugDLL.YMDebug.Log(YMDebugDLL.YMLogType.YMLT_TEST, "ShowUserChick Click");
         YMUITermsOfUseMessagePopupInfo PopupInfo = new YMUITermsOfUseMessagePopupInfo();
-        if(YMManagerOfManager.GetInstance().Language == YMLanguageCode.YMLC_KO_KR){
+        if(YMManagerOfManager.GetInstance().Language == YMLanguage.YML_KOREAN){
             PopupInfo.Message = TermsUser.text;
         }
         else

@@ -48,7 +48,7 @@ public class YMUIPopupManager : YMManager
     /// Queued on its layer rather than shown at once; it only appears immediately when its layer
     /// was empty.
     /// </summary>
-    public YMUIPopupInfo MessageBox(string Title, string message, DelegateMethod method, bool Topmost = false)
+    public YMUIPopupInfo MessageBox(string Title, string message, DelegateMethod method = null, bool Topmost = false)
     {
         YMUIMessageBoxInfo MessageBox = new YMUIMessageBoxInfo(YMMessageBoxType.YMMBT_OK);
         MessageBox.Title = Title;
@@ -59,7 +59,7 @@ public class YMUIPopupManager : YMManager
         return MessageBox;
     }
 
-    public YMUIPopupInfo MessageBoxYesOrNo(string Title, string message, DelegateMethod OkMethod, DelegateMethod CancelMethod, bool Topmost = false)
+    public YMUIPopupInfo MessageBoxYesOrNo(string Title, string message, DelegateMethod OkMethod, DelegateMethod CancelMethod = null, bool Topmost = false)
     {
         YMUIMessageBoxInfo MessageBox = new YMUIMessageBoxInfo(YMMessageBoxType.YMMBT_YES_OR_NO);
         MessageBox.Title = Title;

@@ -138,7 +138,7 @@ public class YMUISpaceshipPopup : YMUIPopup
 
 			// General and infinity maps share the normal list; other map types besides rare are
 			// not listed.
-			if(mapTableData.Value.MapType == YMMapType.YMMT_GENERAL || mapTableData.Value.MapType == YMMapType.YMMT_INFINITY)
+			if(mapTableData.Value.MapType == YMMapType.YMMT_DEFAULT || mapTableData.Value.MapType == YMMapType.YMMT_INFINITY)
 			{
 				list.Add(fSortInfo);
 			}

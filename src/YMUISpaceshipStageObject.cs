@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Shared;
 
 
 /// <summary>
@@ -187,7 +188,7 @@ public class YMUISpaceshipStageObject : MonoBehaviour
 			YMRechargeItemTable.YMRechargeItemData RechargeItemData
 				= RechargeItem.TableData[_UISpaceshipPopup.FreeBossBoxItem.ItemID] as YMRechargeItemTable.YMRechargeItemData;
 				
-			YMIgawManager.LiveOpsSetNormalClientPushEvent( RechargeItemData.Time , YMDataManager.GetInstance().GetString(4969, "무료 보스 소탕권 획득!! 지금 로그인 Go Go", YMLanguageType.Language), 1 );
+			YMIgawManager.LiveOpsSetNormalClientPushEvent( RechargeItemData.Time , YMDataManager.GetInstance().GetString(4969, "무료 보스 소탕권 획득!! 지금 로그인 Go Go", YMLanguageType.Language), 1, false );
 		}
 	}
 	

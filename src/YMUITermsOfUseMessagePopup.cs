@@ -1,4 +1,5 @@
 using UnityEngine;
+using Shared;
 
 /// <summary>
 /// Carries the terms text shown on the message layer, above the terms popup.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Shared;
 
 public class YMUITermsOfUsePopupInfo : YMUIPopupInfo
 {
@@ -37,7 +38,7 @@ public class YMUITermsOfUsePopup : YMUIPopup
 
         // For other languages the game-service terms are hidden and counted as accepted, so only
         // the user terms are needed.
-        if (YMManagerOfManager.GetInstance().Language != YMLanguageType.Language)
+        if (YMManagerOfManager.GetInstance().Language != YMLanguage.YML_KOREAN)
         {
             Service.value = true;
             GameServiceObjects.gameObject.SetActive(false);
@@ -84,7 +85,7 @@ public class YMUITermsOfUsePopup : YMUIPopup
 	{
 		YMUITermsOfUseMessagePopupInfo PopupInfo = new YMUITermsOfUseMessagePopupInfo();
 
-        if (YMManagerOfManager.GetInstance().Language == YMLanguageType.Language)
+        if (YMManagerOfManager.GetInstance().Language == YMLanguage.YML_KOREAN)
         {
             PopupInfo.Message = TermsUser.text;
         }

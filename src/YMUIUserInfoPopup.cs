@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
+using Shared;
 
 public class YMUIUserInfoPopupInfo : YMUIPopupInfo
 {

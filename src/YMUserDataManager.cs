@@ -402,7 +402,7 @@ public class YMUserDataManager : YMManager
 
         public void StartGameResult(YMMMPacketStartGameResult MMPacketGameStartResult)
         {
-            if (YMMMPacketStartGameResult.YMMMPacketStartGameResultType.SUCCESS == MMPacketGameStartResult.m_Result)
+            if (YMMMPacketStartGameResult.YMMMPacketResultType.SUCCESS == MMPacketGameStartResult.m_Result)
             {
             }
         }

@@ -63,8 +63,8 @@ public class YMWordFilteringTable : YMTableData {
 		YMTinyXmlReader XmlReader = new YMTinyXmlReader(Contents);
 		while(XmlReader.Read()) {
 			if (XmlReader.tagName == "WordFiltering" && XmlReader.isOpeningTag) {
+				RegexWrd = string.Empty;
 				while(XmlReader .Read("WordFiltering")) {
-					RegexWrd = string.Empty;
 					if (XmlReader.isOpeningTag && string.Compare(XmlReader.tagName, "Korean", true) == 0) {
 						RegexWrd = XmlReader.content;
 					}

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-namespace QualeNor
+namespace YMPacket
 {
-    public class YMMMPacketReceivedQuestUpdate : QualeNorBase
+    public class YMMMPacketReceivedQuestUpdate : YMPacketBase
     {
-        public List<QualeNorUpdaqteUserQuestInfo> m_UpdateUserQuestInfos;
+        public List<YMPacketUpdaqteUserQuestInfo> m_UpdateUserQuestInfos;
         public YMMMPacketReceivedQuestUpdate() : base((int)PacketType.YMMM_RECEIVED_QUEST_UPDATE) { }
 
         /// <summary>
@@ -15,11 +15,11 @@ namespace QualeNor
         /// </summary>
         public override void Serialize()
         {
-            WriteList<QualeNorUpdaqteUserQuestInfo>(ref m_UpdateUserQuestInfos);
+            WriteList<YMPacketUpdaqteUserQuestInfo>(ref m_UpdateUserQuestInfos);
         }
     }
 
-    public class YMMMLoadUserDataCompletion : QualeNorBase
+    public class YMMMLoadUserDataCompletion : YMPacketBase
     {
         public bool m_IsReconnect;
         public bool m_IsRoom;
@@ -38,57 +38,57 @@ namespace QualeNor
     /// This class and the other classes without a Serialize override add no body fields. The packet
     /// type passed to the base constructor is all that tells them apart.
     /// </summary>
-    public class YMMMPacketServerTimeReq : QualeNorBase
+    public class YMMMPacketServerTimeReq : YMPacketBase
     {
         public YMMMPacketServerTimeReq() : base((int)PacketType.YMMM_SERVERTIME_REQ) { }
     }
 
-    public class YMMMPacketUserInfoReq : QualeNorBase
+    public class YMMMPacketUserInfoReq : YMPacketBase
     {
         public YMMMPacketUserInfoReq() : base((int)PacketType.YMMM_USER_INFO_REQ) { }
     }
 
-    public class YMMMPacketCharacterListReq : QualeNorBase
+    public class YMMMPacketCharacterListReq : YMPacketBase
     {
         public YMMMPacketCharacterListReq() : base((int)PacketType.YMMM_CHARACTER_LIST_REQ) { }
     }
 
-    public class YMMMPacketItemListReq : QualeNorBase
+    public class YMMMPacketItemListReq : YMPacketBase
     {
         public YMMMPacketItemListReq() : base((int)PacketType.YMMM_ITEM_LIST_REQ) { }
     }
 
-    public class YMMMPacketMailListReq : QualeNorBase
+    public class YMMMPacketMailListReq : YMPacketBase
     {
         public YMMMPacketMailListReq() : base((int)PacketType.YMMM_MAIL_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserMessageListReq : QualeNorBase
+    public class YMMMPacketUserMessageListReq : YMPacketBase
     {
         public YMMMPacketUserMessageListReq() : base((int)PacketType.YMMM_USER_MESSAGE_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserMapListReq : QualeNorBase
+    public class YMMMPacketUserMapListReq : YMPacketBase
     {
         public YMMMPacketUserMapListReq() : base((int)PacketType.YMMM_USER_MAP_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserReceivedQuestListReq : QualeNorBase
+    public class YMMMPacketUserReceivedQuestListReq : YMPacketBase
     {
         public YMMMPacketUserReceivedQuestListReq() : base((int)PacketType.YMMM_USER_RECEIVED_QUEST_LIST_REQ) { }
     }
 
-    public class YMMMPacketKakaoInviteReq : QualeNorBase
+    public class YMMMPacketKakaoInviteReq : YMPacketBase
     {
         public YMMMPacketKakaoInviteReq() : base((int)PacketType.YMMM_KAKAO_INVITE_REQ) { }
     }
 
-    public class YMMMPacketUnusedItemReq : QualeNorBase
+    public class YMMMPacketUnusedItemReq : YMPacketBase
     {
         public YMMMPacketUnusedItemReq() : base((int)PacketType.YMMM_UNUSED_ITEM_REQ) { }
     }
 
-    public class YMMMPacketForceDisconnect : QualeNorBase
+    public class YMMMPacketForceDisconnect : YMPacketBase
     {
         /// <summary>
         /// Result enums are backed by byte and written through WriteByte, so one packet can hold at
@@ -110,7 +110,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketSaveMapReq : QualeNorBase
+    public class YMMMPacketSaveMapReq : YMPacketBase
     {
         public int m_SaveIndex;
         public int m_AddPlayTime;
@@ -120,9 +120,9 @@ namespace QualeNor
         public int m_AddCharacterEXP;
         public bool m_IsDie;
         public string m_FileHash;
-        public List<QualeNorUseItemInfo> m_UseItemInfos;
-        public List<QualeNorMineralInfo> m_MineralInfos;
-        public List<QualeNorCounterInfo> m_CounterInfos;
+        public List<YMPacketUseItemInfo> m_UseItemInfos;
+        public List<YMPacketMineralInfo> m_MineralInfos;
+        public List<YMPacketCounterInfo> m_CounterInfos;
         public YMMMPacketSaveMapReq() : base((int)PacketType.YMMM_SAVEMAP_REQ) { }
 
         public override void Serialize()
@@ -145,13 +145,13 @@ namespace QualeNor
             WriteStringArray(ref m_FileHash, 64);
             // The three lists follow all fixed-width fields, in this order, and are read back in
             // the same order.
-            WriteList<QualeNorUseItemInfo>(ref m_UseItemInfos);
-            WriteList<QualeNorMineralInfo>(ref m_MineralInfos);
-            WriteList<QualeNorCounterInfo>(ref m_CounterInfos);
+            WriteList<YMPacketUseItemInfo>(ref m_UseItemInfos);
+            WriteList<YMPacketMineralInfo>(ref m_MineralInfos);
+            WriteList<YMPacketCounterInfo>(ref m_CounterInfos);
         }
     }
     
-    public class YMMMPacketSaveMapAck : QualeNorBase
+    public class YMMMPacketSaveMapAck : YMPacketBase
     {
         /// <summary>
         /// Each packet declares its own nested YMMMPacketResultType, so one member name carries
@@ -188,8 +188,8 @@ namespace QualeNor
         public long m_CharacterSN;
         public int m_CharacterEXP;
         public string m_FileHash;
-        public List<QualeNorMineralInfo> m_UpdateInfos;
-        public List<QualeNorMonsterInfo> m_UpdateMonsterInfos;
+        public List<YMPacketMineralInfo> m_UpdateInfos;
+        public List<YMPacketMonsterInfo> m_UpdateMonsterInfos;
 
         public YMMMPacketSaveMapAck() : base((int)PacketType.YMMM_SAVEMAP_ACK) { }
 
@@ -208,17 +208,17 @@ namespace QualeNor
             WriteInt64(ref m_CharacterSN);
             WriteInt(ref m_CharacterEXP);
             WriteStringArray(ref m_FileHash, 64);
-            WriteList<QualeNorMineralInfo>(ref m_UpdateInfos);
-            WriteList<QualeNorMonsterInfo>(ref m_UpdateMonsterInfos);
+            WriteList<YMPacketMineralInfo>(ref m_UpdateInfos);
+            WriteList<YMPacketMonsterInfo>(ref m_UpdateMonsterInfos);
         }
     }
 
-    public class YMMMPacketUserCounterListReq : QualeNorBase
+    public class YMMMPacketUserCounterListReq : YMPacketBase
     {
         public YMMMPacketUserCounterListReq() : base((int)PacketType.YMMM_USER_COUNTER_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserCounterListAck : QualeNorBase
+    public class YMMMPacketUserCounterListAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -228,23 +228,23 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorCounterInfo> m_CounterInfos;
+        public List<YMPacketCounterInfo> m_CounterInfos;
 
         public YMMMPacketUserCounterListAck() : base((int)PacketType.YMMM_USER_COUNTER_LIST_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorCounterInfo>(ref m_CounterInfos);
+            WriteList<YMPacketCounterInfo>(ref m_CounterInfos);
         }
     }
 
-    public class YMMMPacketUserBankListReq : QualeNorBase
+    public class YMMMPacketUserBankListReq : YMPacketBase
     {
         public YMMMPacketUserBankListReq() : base((int)PacketType.YMMM_USER_BUNK_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserBankListAck : QualeNorBase
+    public class YMMMPacketUserBankListAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -254,29 +254,29 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorBankItemInfo> m_BankItemInfos;
+        public List<YMPacketBankItemInfo> m_BankItemInfos;
 
         public YMMMPacketUserBankListAck() : base((int)PacketType.YMMM_USER_BUNK_LIST_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorBankItemInfo>(ref m_BankItemInfos);
+            WriteList<YMPacketBankItemInfo>(ref m_BankItemInfos);
         }
     }
 
-    public class YMMMPacketUserBankUpdateReq : QualeNorBase
+    public class YMMMPacketUserBankUpdateReq : YMPacketBase
     {
-        public List<QualeNorBankUpdateInfo> m_BankUpdateInfos;
+        public List<YMPacketBankUpdateInfo> m_BankUpdateInfos;
         public YMMMPacketUserBankUpdateReq() : base((int)PacketType.YMMM_USER_BUNK_UPDATE_REQ) { }
 
         public override void Serialize()
         {
-            WriteList<QualeNorBankUpdateInfo>(ref m_BankUpdateInfos);
+            WriteList<YMPacketBankUpdateInfo>(ref m_BankUpdateInfos);
         }
     }
 
-    public class YMMMPacketUserBankUpdateAck : QualeNorBase
+    public class YMMMPacketUserBankUpdateAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -293,17 +293,17 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorBankUpdateInfo> m_BankUpdateInfos;
+        public List<YMPacketBankUpdateInfo> m_BankUpdateInfos;
         public YMMMPacketUserBankUpdateAck() : base((int)PacketType.YMMM_USER_BUNK_UPDATE_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorBankUpdateInfo>(ref m_BankUpdateInfos);
+            WriteList<YMPacketBankUpdateInfo>(ref m_BankUpdateInfos);
         }
     }
 
-    public class YMMMPacketComposeReq : QualeNorBase
+    public class YMMMPacketComposeReq : YMPacketBase
     {
         public int m_ComposeID;
         public long m_TargetItemUniqueID;
@@ -320,7 +320,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketComposeAck : QualeNorBase
+    public class YMMMPacketComposeAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -347,7 +347,7 @@ namespace QualeNor
         public List<long> m_ItemUniqueIDs;
         public List<int> m_ItemCount;
         public int m_ComposeItemEXP;
-        public QualeNorUserStat m_UserStat;
+        public YMPacketUserStat m_UserStat;
 
         public YMMMPacketComposeAck() : base((int)PacketType.YMMM_COMPOSE_ACK) { }
 
@@ -371,11 +371,11 @@ namespace QualeNor
             WriteInt(ref m_ComposeItemEXP);
             // The stat block follows the variable-length lists, so its offset in the body depends
             // on how many entries those lists held.
-            WriteUserType<QualeNorUserStat>(ref m_UserStat);
+            WriteUserType<YMPacketUserStat>(ref m_UserStat);
         }
     }
     
-    public class YMMMPacketComposeExpReq : QualeNorBase
+    public class YMMMPacketComposeExpReq : YMPacketBase
     {
         public long m_TargetItemUniqueID;
         public bool m_IsCharacter;
@@ -397,7 +397,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketComposeExpAck : QualeNorBase
+    public class YMMMPacketComposeExpAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -425,7 +425,7 @@ namespace QualeNor
         public int m_Money;
         public List<long> m_ItemUniqueIDs;
         public List<int> m_ItemCount;
-        public QualeNorUserStat m_UserStat;
+        public YMPacketUserStat m_UserStat;
         public int m_UseExp;
 
         public YMMMPacketComposeExpAck() : base((int)PacketType.YMMM_COMPOSE_EXP_ACK) { }
@@ -440,12 +440,12 @@ namespace QualeNor
             WriteInt(ref m_Money);
             WriteInt64List(ref m_ItemUniqueIDs);
             WriteIntList(ref m_ItemCount);
-            WriteUserType<QualeNorUserStat>(ref m_UserStat);
+            WriteUserType<YMPacketUserStat>(ref m_UserStat);
             WriteInt(ref m_UseExp);
         }
     }
 
-    public class YMMMPacketUserEquipItemReq : QualeNorBase
+    public class YMMMPacketUserEquipItemReq : YMPacketBase
     {
         public long m_EquipItemUniqueID;
         public YMMMPacketUserEquipItemReq() : base((int)PacketType.YMMM_USER_EQUIP_ITEM_REQ) { }
@@ -456,7 +456,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketUserEquipItemAck : QualeNorBase
+    public class YMMMPacketUserEquipItemAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -480,18 +480,18 @@ namespace QualeNor
 
         public YMMMPacketResultType m_Result;
         public long m_EquipItemUniqueID;
-        public QualeNorUserStat m_UserStat;
+        public YMPacketUserStat m_UserStat;
         public YMMMPacketUserEquipItemAck() : base((int)PacketType.YMMM_USER_EQUIP_ITEM_ACK) { }
 
         public override void Serialize() 
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
             WriteInt64(ref m_EquipItemUniqueID);
-            WriteUserType<QualeNorUserStat>(ref m_UserStat);
+            WriteUserType<YMPacketUserStat>(ref m_UserStat);
         }
     }
 
-    public class YMMMPacketUserUnEquipItemReq : QualeNorBase
+    public class YMMMPacketUserUnEquipItemReq : YMPacketBase
     {
         public long m_UnEquipItemUniqueID;
         public YMMMPacketUserUnEquipItemReq() : base((int)PacketType.YMMM_USER_UNEQUIP_ITEM_REQ) { }
@@ -502,7 +502,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketUserUnEquipItemAck : QualeNorBase
+    public class YMMMPacketUserUnEquipItemAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -512,18 +512,18 @@ namespace QualeNor
 
         public YMMMPacketResultType m_Result;
         public long m_UnEquipItemUniqueID;
-        public QualeNorUserStat m_UserStat;
+        public YMPacketUserStat m_UserStat;
         public YMMMPacketUserUnEquipItemAck() : base((int)PacketType.YMMM_USER_UNEQUIP_ITEM_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
             WriteInt64(ref m_UnEquipItemUniqueID);
-            WriteUserType<QualeNorUserStat>(ref m_UserStat);
+            WriteUserType<YMPacketUserStat>(ref m_UserStat);
         }
     }
 
-    public class YMMMPacketUserUseItemReq : QualeNorBase
+    public class YMMMPacketUserUseItemReq : YMPacketBase
     {
         public List<long> m_UseItemUniqueIDs;
         public int m_Param;
@@ -536,7 +536,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketUserUseItemAck : QualeNorBase
+    public class YMMMPacketUserUseItemAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -546,7 +546,7 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorUsedItemInfo> m_UsedItemInfos;
+        public List<YMPacketUsedItemInfo> m_UsedItemInfos;
         public int m_Cash;
         public int m_Money;
         public YMMMPacketUserUseItemAck() : base((int)PacketType.YMMM_USER_USE_ITEM_ACK) { }
@@ -554,13 +554,13 @@ namespace QualeNor
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorUsedItemInfo>(ref m_UsedItemInfos);
+            WriteList<YMPacketUsedItemInfo>(ref m_UsedItemInfos);
             WriteInt(ref m_Cash);
             WriteInt(ref m_Money);
         }
     }
 
-    public class YMMMPacketExitClient : QualeNorBase
+    public class YMMMPacketExitClient : YMPacketBase
     {
         public bool m_IsExit;
         public YMMMPacketExitClient() : base((int)PacketType.YMMM_EXIT) { }
@@ -571,7 +571,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketQuestGetItemReq : QualeNorBase
+    public class YMMMPacketQuestGetItemReq : YMPacketBase
     {
         public int m_QuestID;
         public YMMMPacketQuestGetItemReq() : base((int)PacketType.YMMM_QUEST_GET_ITEM_REQ) { }
@@ -582,7 +582,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketQuestGetItemAck : QualeNorBase
+    public class YMMMPacketQuestGetItemAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -619,7 +619,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketGetBuffReq : QualeNorBase
+    public class YMMMPacketGetBuffReq : YMPacketBase
     {
         public byte m_BuffType;
         public YMMMPacketGetBuffReq() : base((int)PacketType.YMMM_GET_BUFF_REQ) { }
@@ -630,7 +630,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketGetBuffAck : QualeNorBase
+    public class YMMMPacketGetBuffAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -655,7 +655,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketRankListReq : QualeNorBase
+    public class YMMMPacketRankListReq : YMPacketBase
     {
         public byte m_RankType;
         public YMMMPacketRankListReq() : base((int)PacketType.YMMM_RANK_LIST_REQ) { }
@@ -666,7 +666,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketRankListAck : QualeNorBase
+    public class YMMMPacketRankListAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -681,7 +681,7 @@ namespace QualeNor
         public int m_UserRank;
         public long m_TopRankDataTime;
         public long m_ResetTime;
-        public List<QualeNorRankInfo> m_RankInfos;
+        public List<YMPacketRankInfo> m_RankInfos;
         public YMMMPacketRankListAck() : base((int)PacketType.YMMM_RANK_LIST_ACK) { }
 
         public override void Serialize()
@@ -692,11 +692,11 @@ namespace QualeNor
             WriteInt(ref m_UserRank);
             WriteInt64(ref m_TopRankDataTime);
             WriteInt64(ref m_ResetTime);
-            WriteList<QualeNorRankInfo>(ref m_RankInfos);
+            WriteList<YMPacketRankInfo>(ref m_RankInfos);
         }
     }
 
-    public class YMMMPacketRankDetailInfoReq : QualeNorBase
+    public class YMMMPacketRankDetailInfoReq : YMPacketBase
     {
         public YMUSN m_USN;
         public YMMMPacketRankDetailInfoReq() : base((int)PacketType.YMMM_RANK_DETAIL_REQ) { }
@@ -707,7 +707,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketRankDetailInfoAck : QualeNorBase
+    public class YMMMPacketRankDetailInfoAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -717,22 +717,22 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public QualeNorRankDetail m_RankDetailInfo;
+        public YMPacketRankDetail m_RankDetailInfo;
         public YMMMPacketRankDetailInfoAck() : base((int)PacketType.YMMM_RANK_DETAIL_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteUserType<QualeNorRankDetail>(ref m_RankDetailInfo);
+            WriteUserType<YMPacketRankDetail>(ref m_RankDetailInfo);
         }
     }
 
-    public class YMMMPacketUseMonsterGoldItemReq : QualeNorBase
+    public class YMMMPacketUseMonsterGoldItemReq : YMPacketBase
     {
         public long m_UseItemUniqueIDs;
         public float m_NewCoin;
         public float m_TimePerSec;
-        public List<QualeNorClickMonsterInfo> m_ClickInfos;
+        public List<YMPacketClickMonsterInfo> m_ClickInfos;
         public YMMMPacketUseMonsterGoldItemReq() : base((int)PacketType.YMMM_USE_MONSTER_GOLD_ITEM_REQ) { }
 
         public override void Serialize()
@@ -742,11 +742,11 @@ namespace QualeNor
             // Both values go out as 32-bit floats, so they keep about seven significant digits.
             WriteFloat(ref m_NewCoin);
             WriteFloat(ref m_TimePerSec);
-            WriteList<QualeNorClickMonsterInfo>(ref m_ClickInfos);
+            WriteList<YMPacketClickMonsterInfo>(ref m_ClickInfos);
         }
     }
 
-    public class YMMMPacketUseMonsterGoldItemAck : QualeNorBase
+    public class YMMMPacketUseMonsterGoldItemAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -777,7 +777,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMResurrectionReq : QualeNorBase
+    public class YMMMResurrectionReq : YMPacketBase
     {
         public bool m_IsPenalty;
         public int m_BuyItemID;
@@ -790,7 +790,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMResurrectionAck : QualeNorBase
+    public class YMMMResurrectionAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -816,7 +816,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMChangeAppellationReq : QualeNorBase
+    public class YMMMChangeAppellationReq : YMPacketBase
     {
         public int m_QuestID;
         public YMMMChangeAppellationReq() : base((int)PacketType.YMMM_CHANGE_APPELLATION_REQ) { }
@@ -827,7 +827,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMChangeAppellationAck : QualeNorBase
+    public class YMMMChangeAppellationAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -837,23 +837,23 @@ namespace QualeNor
         }
         public YMMMPacketResultType m_Result;
         public int m_SelectAchivementID;
-        public QualeNorUserStat m_UserStat;
+        public YMPacketUserStat m_UserStat;
         public YMMMChangeAppellationAck() : base((int)PacketType.YMMM_CHANGE_APPELLATION_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
             WriteInt(ref m_SelectAchivementID);
-            WriteUserType<QualeNorUserStat>(ref m_UserStat);
+            WriteUserType<YMPacketUserStat>(ref m_UserStat);
         }
     }
 
-    public class YMMMPacketPing : QualeNorBase
+    public class YMMMPacketPing : YMPacketBase
     {
         public YMMMPacketPing() : base((int)PacketType.YMMM_PING) { }
     }
 
-    public class YMMMWebRewardCash : QualeNorBase
+    public class YMMMWebRewardCash : YMPacketBase
     {
         public int m_Cash;
         public YMMMWebRewardCash() : base((int)PacketType.YMMM_WEB_REWARD_CASH) { }
@@ -864,7 +864,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketChatError : QualeNorBase
+    public class YMMMPacketChatError : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -882,7 +882,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMPacketMasterCommandResult : QualeNorBase
+    public class YMMMPacketMasterCommandResult : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -904,12 +904,12 @@ namespace QualeNor
     }
 
 
-    public class YMMServerStateReq : QualeNorBase
+    public class YMMServerStateReq : YMPacketBase
     {
         public YMMServerStateReq() : base((int)PacketType.YMM_SERVER_STATE_REQ) { }
     }
 
-    public class YMMServerStateAck : QualeNorBase
+    public class YMMServerStateAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -932,7 +932,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMUsedItem : QualeNorBase
+    public class YMMMUsedItem : YMPacketBase
     {
         public long m_ItemUniqueID;
         public int m_ItemCount;
@@ -945,12 +945,12 @@ namespace QualeNor
         }
     }
 
-    public class YMMMBuyLimitListReq : QualeNorBase
+    public class YMMMBuyLimitListReq : YMPacketBase
     {
         public YMMMBuyLimitListReq() : base((int)PacketType.YMMM_BUY_LIMIT_LIST_REQ) { }
     }
 
-    public class YMMMBuyLimitListAck : QualeNorBase
+    public class YMMMBuyLimitListAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -959,35 +959,35 @@ namespace QualeNor
             ERROR_BUY_LIMIT_LIST// 구매제한 리스트 ERROR
         }
         public YMMMPacketResultType m_Result;
-        public List<QualeNorUserBuyLimitInfo> m_BuyLimitInfos;
+        public List<YMPacketUserBuyLimitInfo> m_BuyLimitInfos;
 
         public YMMMBuyLimitListAck() : base((int)PacketType.YMMM_BUY_LIMIT_LIST_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorUserBuyLimitInfo>(ref m_BuyLimitInfos);
+            WriteList<YMPacketUserBuyLimitInfo>(ref m_BuyLimitInfos);
         }
     }
 
-    public class YMMMBuyLimitUpdate : QualeNorBase
+    public class YMMMBuyLimitUpdate : YMPacketBase
     {
-        public QualeNorUserBuyLimitInfo m_UpdateBuyLimitInfo;
+        public YMPacketUserBuyLimitInfo m_UpdateBuyLimitInfo;
 
         public YMMMBuyLimitUpdate() : base((int)PacketType.YMMM_BUY_LIMIT_UPDATE) { }
 
         public override void Serialize()
         {
-            WriteUserType<QualeNorUserBuyLimitInfo>(ref m_UpdateBuyLimitInfo);
+            WriteUserType<YMPacketUserBuyLimitInfo>(ref m_UpdateBuyLimitInfo);
         }
     }
 
-    public class YMMMTableItemUpdateReq : QualeNorBase
+    public class YMMMTableItemUpdateReq : YMPacketBase
     {
         public YMMMTableItemUpdateReq() : base((int)PacketType.YMMM_TABLE_ITEM_UPDATE_REQ) { }
     }
 
-    public class YMMMTableItemUpdateAck : QualeNorBase
+    public class YMMMTableItemUpdateAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -997,18 +997,18 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorTableItemUpdateInfo> m_TableItemUpdateInfos;
+        public List<YMPacketTableItemUpdateInfo> m_TableItemUpdateInfos;
 
         public YMMMTableItemUpdateAck() : base((int)PacketType.YMMM_TABLE_ITEM_UPDATE_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorTableItemUpdateInfo>(ref m_TableItemUpdateInfos);
+            WriteList<YMPacketTableItemUpdateInfo>(ref m_TableItemUpdateInfos);
         }
     }
 
-    public class YMMMChangeNicknameReq : QualeNorBase
+    public class YMMMChangeNicknameReq : YMPacketBase
     {
         public string m_NickName;
         public YMMMChangeNicknameReq() : base((int)PacketType.YMMM_CHANGE_NICKNAME_REQ) { }
@@ -1021,7 +1021,7 @@ namespace QualeNor
         }
     }
 
-    public class YMMMChangeNicknameAck : QualeNorBase
+    public class YMMMChangeNicknameAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -1049,17 +1049,17 @@ namespace QualeNor
     }
 
 
-    public class YMMMPacketResetWeekRank : QualeNorBase
+    public class YMMMPacketResetWeekRank : YMPacketBase
     {
         public YMMMPacketResetWeekRank() : base((int)PacketType.YMMM_RESET_WEEK_RANK) { }
     }
 
-    public class YMMMPacketUserBuddyListReq : QualeNorBase
+    public class YMMMPacketUserBuddyListReq : YMPacketBase
     {
         public YMMMPacketUserBuddyListReq() : base((int)PacketType.YMMM_BUDDY_LIST_REQ) { }
     }
 
-    public class YMMMPacketUserBuddyListAck : QualeNorBase
+    public class YMMMPacketUserBuddyListAck : YMPacketBase
     {
         public enum YMMMPacketResultType : byte
         {
@@ -1069,14 +1069,14 @@ namespace QualeNor
         }
 
         public YMMMPacketResultType m_Result;
-        public List<QualeNorUserBuddyInfo> m_BuddyInfos;
+        public List<YMPacketUserBuddyInfo> m_BuddyInfos;
 
         public YMMMPacketUserBuddyListAck() : base((int)PacketType.YMMM_BUDDY_LIST_ACK) { }
 
         public override void Serialize()
         {
             WriteByte<YMMMPacketResultType>(ref m_Result);
-            WriteList<QualeNorUserBuddyInfo>(ref m_BuddyInfos);
+            WriteList<YMPacketUserBuddyInfo>(ref m_BuddyInfos);
         }
     }
 }

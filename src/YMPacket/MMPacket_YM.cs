@@ -8,7 +8,7 @@ namespace YMPacket
 		public byte   m_BuddyType;
 		public YMUSN m_USN;
 
-		public YMMMPacketBuddyAddReq() : base((int)MMPacketID.BUDDY_ADD_REQ) { }
+		public YMMMPacketBuddyAddReq() : base((int)YMMMPacketType.YMMMPT_CS_USER_BUDDY_ADD_REQ) { }
 		/// <summary>
 		/// Fields are written in declaration order, and the receiver must read them in the same
 		/// order, so reordering these two calls changes the wire format.
@@ -39,7 +39,7 @@ namespace YMPacket
 
 		public YMPacketUserBuddyInfo m_PacketUserBuddyInfo;
 
-		public YMMMPacketBuddyAddAck() : base((int)MMPacketID.BUDDY_ADD_ACK) { }
+		public YMMMPacketBuddyAddAck() : base((int)YMMMPacketType.YMMMPT_SC_USER_BUDDY_ADD_ACK) { }
 		public override void Serialize()
 		{
 			// The result byte goes first, and the buddy info follows it even when the result is
@@ -54,7 +54,7 @@ namespace YMPacket
 	{
 		public System.Collections.Generic.List<long> m_USNs;
 
-		public YMMMPacketBuddyDeleteReq() : base((int)MMPacketID.BUDDY_DELETE_REQ) { }
+		public YMMMPacketBuddyDeleteReq() : base((int)YMMMPacketType.YMMMPT_CS_USER_BUDDY_DELETE_REQ) { }
 		public override void Serialize()
 		{
 			WriteInt64List(ref m_USNs);
@@ -75,7 +75,7 @@ namespace YMPacket
 
 		public System.Collections.Generic.List<long> m_USNs;
 
-		public YMMMPacketBuddyDeleteAck() : base((int)MMPacketID.BUDDY_DELETE_ACK) { }
+		public YMMMPacketBuddyDeleteAck() : base((int)YMMMPacketType.YMMMPT_SC_USER_BUDDY_DELETE_ACK) { }
 		public override void Serialize()
 		{
 			WriteByte(ref m_Result);
@@ -93,7 +93,7 @@ namespace YMPacket
 		/// <summary>
 		/// This packet has no Serialize override, so it carries only its packet ID.
 		/// </summary>
-		public YMMMPacketServerSettingReq() : base((int)MMPacketID.SERVER_SETTING_REQ) { }
+		public YMMMPacketServerSettingReq() : base((int)YMMMPacketType.YMMMPT_CS_SERVER_SETTING_REQ) { }
 	}
 
 	public class YMMMPacketServerSettingAck : YMPacketBase
@@ -110,7 +110,7 @@ namespace YMPacket
 		public bool m_IsUseGoogleAds;
 		public bool m_IsUseCoupon;
 
-		public YMMMPacketServerSettingAck() : base((int)MMPacketID.SERVER_SETTING_ACK) { }
+		public YMMMPacketServerSettingAck() : base((int)YMMMPacketType.YMMMPT_SC_SERVER_SETTING_ACK) { }
 		public override void Serialize()
 		{
 			// The four switches follow the result byte as single bools in this fixed order, and
@@ -126,7 +126,7 @@ namespace YMPacket
 	// 튜토리얼 종료
 	public class YMMMPacketClearTutorial : YMPacketBase
 	{
-        public YMMMPacketClearTutorial() : base((int)MMPacketID.CLEAR_TUTORIAL) { }
+        public YMMMPacketClearTutorial() : base((int)YMMMPacketType.YMMMPT_CS_CLEAR_TUTORIAL) { }
 	}
 
 
@@ -136,7 +136,7 @@ namespace YMPacket
         public int m_ItemCount;
 
         public YMMMPacketBuyBossBoxReq()
-            : base((int)MMPacketID.BUY_BOSSBOX_REQ)
+            : base((int)YMMMPacketType.YMMMPT_CS_BUY_BOSS_BOX_REQ)
         {
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using YMDebug;
 using YMNet;
 
 namespace YMPacket

@@ -481,7 +481,7 @@ namespace YMPacket
     }
     public enum YMRoomType : byte
     {
-        YMRT_SINGLE = 0, YMRT_MULTI
+        YMRT_SINGLE = 0, YMRT_MULTI, YMRT_AI, YMRT_NONE
     };
 
     public enum YMTeamType : byte

@@ -1,0 +1,7 @@
+/// <summary>
+/// Map entities the map manager keeps by type.
+/// </summary>
+public enum YMGameEntityType
+{
+    CAVE = 0,
+}

@@ -1,0 +1,95 @@
+// Stand-in for the host part of the Unity player: boots the game on the first scene of Assets/Views.txt,
+// runs frames (about 30 a second) and reads typed commands from standard input, one a line:
+//   call <Component>.<Method> [args]   what a button or toggle wired in the inspector calls (active instance)
+//   type <object> <text>               the value of the UIInput on that object
+//   show                               the active objects under the UI roots, with their labels' text
+//   wait <seconds>                     run frames for that long before the next command
+//   quit                               quit the game (also at the end of the input)
+// The game's log goes to standard error. Usage: Player [--data <persistent folder>]
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ymgame");
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data" && i + 1 < args.Length)
+				data = args[++i];
+			else
+			{
+				Console.Error.WriteLine("Usage: Player [--data <persistent folder>]");
+				return 2;
+			}
+		}
+
+		ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+				commands.Enqueue(line);
+			commands.Enqueue("quit");
+		});
+		reader.IsBackground = true;
+
+		ViewFile.Boot(ViewFile.FindAssets(), data, typeof(YMManagerOfManager).Assembly);
+		reader.Start();
+		while (!Application.isQuitRequested)
+		{
+			string line;
+			if (commands.TryDequeue(out line))
+				Run(line.Trim());
+			else
+				ViewFile.Frame();
+		}
+		return 0;
+	}
+
+	static void Run(string line)
+	{
+		string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return;
+		if (Console.IsInputRedirected)
+			Console.WriteLine("> " + line);
+		try
+		{
+			switch (words[0])
+			{
+				case "call":
+					if (words.Length < 2)
+						throw new ArgumentException("call <Component>.<Method> [args]");
+					object result = ViewFile.Call(words[1], words[2..]);
+					if (result != null)
+						Console.WriteLine(result);
+					break;
+				case "type":
+					if (words.Length < 2)
+						throw new ArgumentException("type <object> <text>");
+					ViewFile.TypeText(words[1], string.Join(" ", words, 2, words.Length - 2));
+					break;
+				case "show":
+					Console.Write(ViewFile.Show());
+					break;
+				case "wait":
+					ViewFile.RunUntil(() => false, words.Length > 1 ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+					break;
+				case "quit":
+					Application.Quit();
+					break;
+				default:
+					throw new ArgumentException("commands: call <Component>.<Method> [args], type <object> <text>, show, wait <seconds>, quit");
+			}
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
+		{
+			Console.WriteLine("error: " + e.Message);
+		}
+	}
+}

@@ -1,0 +1,59 @@
+// Stand-in for the game's servers: the program. Starts the login, lobby (MM) and patch web servers on
+// 127.0.0.1 with the ports of its arguments (--login <port> --mm <port> --http <port>; 0 or absent
+// takes a free port), prints the bound ports, and runs until it is interrupted or terminated.
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace YMStandIn
+{
+    public static class Program
+    {
+        public static int Main(string[] Args)
+        {
+            int LoginPort = 0;
+            int MMPort = 0;
+            int HttpPort = 0;
+            for (int i = 0; i + 1 < Args.Length; i += 2)
+            {
+                int Port;
+                if (int.TryParse(Args[i + 1], out Port) == false)
+                {
+                    Console.Error.WriteLine("usage: Server [--login <port>] [--mm <port>] [--http <port>]");
+                    return 2;
+                }
+                switch (Args[i])
+                {
+                    case "--login": LoginPort = Port; break;
+                    case "--mm": MMPort = Port; break;
+                    case "--http": HttpPort = Port; break;
+                    default:
+                        Console.Error.WriteLine("usage: Server [--login <port>] [--mm <port>] [--http <port>]");
+                        return 2;
+                }
+            }
+
+            YMServerHost Host = new YMServerHost();
+            Host.Start(LoginPort, MMPort, HttpPort);
+            Console.WriteLine("login " + Host.LoginPort);
+            Console.WriteLine("mm " + Host.MMPort);
+            Console.WriteLine("http " + Host.HttpPort);
+            Console.Out.Flush();
+
+            ManualResetEventSlim Stopped = new ManualResetEventSlim();
+            Action<PosixSignalContext> OnSignal = Context =>
+            {
+                Context.Cancel = true;
+                Stopped.Set();
+            };
+            using (PosixSignalRegistration.Create(PosixSignal.SIGINT, OnSignal))
+            using (PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnSignal))
+            {
+                Stopped.Wait();
+            }
+
+            Host.Stop();
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for the game's servers: the login server, the lobby (MM) server and the patch web server
+// together, on 127.0.0.1. Start(...) runs them in this process (the program, or a test); port 0 takes
+// a free port, and the bound ports are read back from LoginPort, MMPort and HttpPort.
+using System;
+
+namespace YMStandIn
+{
+    public class YMServerHost
+    {
+        public YMServerTables Tables { get; private set; }
+        public YMAccountStore Accounts { get; private set; }
+
+        private YMLoginService _Login;
+        private YMMMService _MM;
+        private YMPatchService _Patch;
+
+        public int LoginPort { get { return _Login.Port; } }
+        public int MMPort { get { return _MM.Port; } }
+        public int HttpPort { get { return _Patch.Port; } }
+
+        public void Start(int InLoginPort, int InMMPort, int InHttpPort)
+        {
+            Tables = new YMServerTables();
+            Tables.Load();
+            Accounts = new YMAccountStore();
+
+            _MM = new YMMMService(this);
+            _MM.Start(InMMPort);
+            _Login = new YMLoginService(this);
+            _Login.Start(InLoginPort);
+            _Patch = new YMPatchService(this);
+            _Patch.Start(InHttpPort);
+        }
+
+        public void Stop()
+        {
+            _Patch.Stop();
+            _Login.Stop();
+            _MM.Stop();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's Android bridge (UnityEngine.AndroidJavaClass): a Java class handle with
+// no Java device behind it; it answers like AndroidJavaObject (blank values, calls do nothing).
+namespace UnityEngine
+{
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className)
+			: base(className)
+		{
+		}
+	}
+}
