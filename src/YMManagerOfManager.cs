@@ -62,8 +62,17 @@ public class YMManagerOfManager : MonoBehaviour
             _Managers[i] = CreateManager((YMManagerType)i);
         }
 
+        // The settings (Setting.txt) come first: the scene manager's login scene reads the server
+        // address and the language from them.
+        _Managers[(int)YMManagerType.YMM_SETTING].Initialize();
+
         for (int i = 0; i < _Managers.Length; ++i)
         {
+            if (i == (int)YMManagerType.YMM_SETTING)
+            {
+                continue;
+            }
+
             if (_Managers[i] != null && !_Managers[i].Initialize())
             {
                 YMDebug.Log(YMLogType.YMLT_ERROR, "Manager Initialize Error: " + (YMManagerType)i);

@@ -99,7 +99,7 @@ public class YMUIPopupManager : YMManager
     /// </summary>
     public void Popup(YMUIPopupInfo PopupInfo)
     {
-        if (PopupInfo.PopupLayer == YMUIPopupLayer.MIDDLE_TOP_INFOS)
+        if (PopupInfo.PopupLayer == YMUIPopupLayer.MIDDLE)
             AddMiddlePopup(PopupInfo);
         else
             AddPoup(PopupInfo);

@@ -1,6 +1,8 @@
 // Stand-in for the host part of the Unity player: boots the game on the first scene of Assets/Views.txt,
 // runs frames (about 30 a second) and reads typed commands from standard input, one a line:
-//   call <Component>.<Method> [args]   what a button or toggle wired in the inspector calls (active instance)
+//   call <Component>.<Method> [args]   what a button or toggle wired in the inspector calls (active instance;
+//                                      <object>:<Component>.<Method>, or <object>#<n>:..., picks the object
+//                                      where several have it)
 //   type <object> <text>               the value of the UIInput on that object
 //   show                               the active objects under the UI roots, with their labels' text
 //   wait <seconds>                     run frames for that long before the next command
@@ -38,7 +40,13 @@ static class Program
 		});
 		reader.IsBackground = true;
 
-		ViewFile.Boot(ViewFile.FindAssets(), data, typeof(YMManagerOfManager).Assembly);
+		string assets = ViewFile.FindAssets();
+		if (!File.Exists(Path.Combine(assets, "Views.txt")))
+		{
+			Console.Error.WriteLine("Player: no Views.txt in " + assets + " (run it from the repository, or set YM_ASSETS)");
+			return 1;
+		}
+		ViewFile.Boot(assets, data, typeof(YMManagerOfManager).Assembly);
 		reader.Start();
 		while (!Application.isQuitRequested)
 		{
@@ -87,7 +95,7 @@ static class Program
 					throw new ArgumentException("commands: call <Component>.<Method> [args], type <object> <text>, show, wait <seconds>, quit");
 			}
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is InvalidCastException)
 		{
 			Console.WriteLine("error: " + e.Message);
 		}

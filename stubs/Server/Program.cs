@@ -33,6 +33,9 @@ namespace YMStandIn
                 }
             }
 
+            // The Assets folder as the Player finds it (Application.dataPath reads YM_ASSETS).
+            Environment.SetEnvironmentVariable("YM_ASSETS", UnityEngine.ViewFile.FindAssets());
+
             YMServerHost Host = new YMServerHost();
             Host.Start(LoginPort, MMPort, HttpPort);
             Console.WriteLine("login " + Host.LoginPort);

@@ -3,7 +3,6 @@
 // packet element classes, so an ack lists what an earlier request changed.
 using System;
 using System.Collections.Generic;
-using Shared;
 using YMPacket;
 
 namespace YMStandIn
@@ -14,6 +13,7 @@ namespace YMStandIn
         public const int StartMoney = 3000;
         public const int StartCash = 100;
         public const int StartStamina = 100;
+        public const int WelcomeMailStamina = 10;
         public const int StartBagSize = 100;
         public const int StartBankSize = 50;
         public const byte StartMonsterSlotSize = 1;
@@ -61,7 +61,20 @@ namespace YMStandIn
         public Dictionary<long, YMPacketUserBuddyInfo> Buddies = new Dictionary<long, YMPacketUserBuddyInfo>();
         public Dictionary<int, YMPacketMonsterInfo> Monsters = new Dictionary<int, YMPacketMonsterInfo>();
 
+        private YMServerTables _Tables;
         private long _NextUniqueID = 1;
+
+        public YMAccount(YMServerTables Tables)
+        {
+            _Tables = Tables;
+        }
+
+        public YMItemTable.ItemTableData GetItemData(int ItemID)
+        {
+            YMItemTable.ItemTableData ItemData;
+            _Tables.Items.TableData.TryGetValue(ItemID, out ItemData);
+            return ItemData;
+        }
 
         public long NewUniqueID()
         {
@@ -124,13 +137,14 @@ namespace YMStandIn
         }
 
         /// <summary>
-        /// Takes Count from the item; an item that runs out leaves the bag and its equip slot.
-        /// Returns the count left.
+        /// Takes Count from the item; an item that runs out leaves the bag and its equip slot,
+        /// unless its row says IsNoDelete (it stays with a count of 0). Returns the count left.
         /// </summary>
         public int RemoveItem(YMPacketUserItemInfo Item, int Count)
         {
             Item.ItemCount = Math.Max(0, Item.ItemCount - Count);
-            if (Item.ItemCount == 0)
+            YMItemTable.ItemTableData ItemData = GetItemData(Item.ItemID);
+            if (Item.ItemCount == 0 && (ItemData == null || ItemData.IsNoDelete == false))
             {
                 Items.Remove(Item.ItemUniqueID);
                 for (int Slot = 0; Slot < EquipItems.Length; ++Slot)
@@ -142,6 +156,30 @@ namespace YMStandIn
                 }
             }
             return Item.ItemCount;
+        }
+
+        /// <summary>
+        /// Adds what each recharge item (one with a RechargeItemTable row) has made since its
+        /// RechargeStartTime: Count every Time seconds, up to Max.
+        /// </summary>
+        public void Recharge(long Now)
+        {
+            foreach (YMPacketUserItemInfo Item in Items.Values)
+            {
+                YMRechargeItemTable.YMRechargeItemData Row;
+                if (_Tables.RechargeItems.TableData.TryGetValue(Item.ItemID, out Row) == false || Row.Time <= 0
+                    || Item.RechargeStartTime <= 0 || Item.ItemCount >= Row.Max)
+                {
+                    continue;
+                }
+                long Periods = (Now - Item.RechargeStartTime) / Row.Time;
+                if (Periods <= 0)
+                {
+                    continue;
+                }
+                Item.ItemCount = (int)Math.Min(Row.Max, Item.ItemCount + Periods * Row.Count);
+                Item.RechargeStartTime = Item.ItemCount >= Row.Max ? Now : Item.RechargeStartTime + Periods * Row.Time;
+            }
         }
 
         public bool IsEquipped(long ItemUniqueID)
@@ -178,10 +216,10 @@ namespace YMStandIn
         /// Gives Count of an item: a money or cash item goes to the balance, a character item to the
         /// characters, anything else to the bag. Returns the bag item, or null.
         /// </summary>
-        public YMPacketUserItemInfo Give(YMServerTables Tables, int ItemID, int Count)
+        public YMPacketUserItemInfo Give(int ItemID, int Count)
         {
-            YMItemTable.ItemTableData ItemData;
-            if (Tables.Items.TableData.TryGetValue(ItemID, out ItemData) == false)
+            YMItemTable.ItemTableData ItemData = GetItemData(ItemID);
+            if (ItemData == null)
             {
                 return null;
             }
@@ -214,10 +252,11 @@ namespace YMStandIn
         #region Stat
         /// <summary>
         /// The user's stats: the user level row, the selected character (its item row and its level
-        /// row) and the equipped items.
+        /// row), the selected achievement and the equipped items.
         /// </summary>
-        public YMPacketUserStat GetStat(YMServerTables Tables)
+        public YMPacketUserStat GetStat()
         {
+            YMServerTables Tables = _Tables;
             YMPacketUserStat Stat = new YMPacketUserStat();
 
             YMExpTable.ExpTableData LevelData = Tables.Exp.GetExpTableDataLevel(Level);
@@ -250,6 +289,18 @@ namespace YMStandIn
                     Stat.Weight += CharacterLevel.AddWeight;
                     Stat.Dex += CharacterLevel.AddDex;
                 }
+            }
+
+            YMAchievementsTable.YMAchievementTableData Achievement;
+            if (Tables.Achievements.TableData.TryGetValue(SelectAchivementID, out Achievement))
+            {
+                Stat.Strong += Achievement.AddStr;
+                Stat.Speed += Achievement.AddSpeed;
+                Stat.Defense += Achievement.AddDefense;
+                Stat.O2 += Achievement.AddO2;
+                Stat.Weight += Achievement.AddWeight;
+                Stat.Luck += Achievement.AddLuck;
+                Stat.Dex += Achievement.AddDex;
             }
 
             foreach (long ItemUniqueID in EquipItems)
@@ -322,11 +373,12 @@ namespace YMStandIn
 
         /// <summary>
         /// A new account: starting money and cash, the stamina item, the first character of the
-        /// tables and, in each equip slot, the lowest-level item of that slot's equip type.
+        /// tables, in each gear slot the lowest-level item of that slot's equip type, and a welcome
+        /// mail with some stamina.
         /// </summary>
         public YMAccount Create(string LoginID, string NickName, YMServerTables Tables)
         {
-            YMAccount Account = new YMAccount();
+            YMAccount Account = new YMAccount(Tables);
             Account.USN = _NextUSN++;
             Account.LoginID = LoginID;
             Account.NickName = NickName;
@@ -353,7 +405,8 @@ namespace YMStandIn
                 Account.SelectCharacterSN = Character.CharacterSN;
             }
 
-            for (int Slot = 0; Slot < Account.EquipItems.Length; ++Slot)
+            // The gear slots (weapon, O2, defense); the item slots stay empty.
+            for (int Slot = (int)YMUserEquipType.YMUET_ITEM0; Slot <= (int)YMUserEquipType.YMUET_ITEM2; ++Slot)
             {
                 YMEquipType EquipType = YMGlobalFunc.GetUserEquipTypeToEquipType((YMUserEquipType)Slot);
                 YMItemTable.ItemTableData Best = null;
@@ -369,6 +422,17 @@ namespace YMStandIn
                 {
                     Account.EquipItems[Slot] = Account.AddItem(Best, 1).ItemUniqueID;
                 }
+            }
+
+            if (Stamina != null)
+            {
+                YMPacketMailInfo Mail = new YMPacketMailInfo();
+                Mail.MailUniqueID = Account.NewUniqueID();
+                Mail.ReceiveItemID = YMAccount.StaminaItemID;
+                Mail.ReceiveItemCount = YMAccount.WelcomeMailStamina;
+                Mail.MailMessage = "Welcome";
+                Mail.DeleteDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds();
+                Account.Mails.Add(Mail.MailUniqueID, Mail);
             }
 
             _ByLoginID[LoginID] = Account;

@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: the login server, the lobby (MM) server and the patch web server
 // together, on 127.0.0.1. Start(...) runs them in this process (the program, or a test); port 0 takes
 // a free port, and the bound ports are read back from LoginPort, MMPort and HttpPort.
-using System;
 
 namespace YMStandIn
 {
@@ -32,11 +31,14 @@ namespace YMStandIn
             _Patch.Start(InHttpPort);
         }
 
+        /// <summary>
+        /// Stops what Start started, also after a Start that failed part way.
+        /// </summary>
         public void Stop()
         {
-            _Patch.Stop();
-            _Login.Stop();
-            _MM.Stop();
+            _Patch?.Stop();
+            _Login?.Stop();
+            _MM?.Stop();
         }
     }
 }

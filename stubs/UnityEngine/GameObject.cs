@@ -141,8 +141,11 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 			{
-				if (c.GetType().Name == type)
-					return c;
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+				{
+					if (t.Name == type)
+						return c;
+				}
 			}
 			return null;
 		}

@@ -15,27 +15,12 @@ public class MapTests
 
     /// <summary>
     /// Starts the main object as YMTestManager does (its Awake creates and initializes every
-    /// manager). The shared test boot (data tables, bundles from the stand-in patch server) is
-    /// wired in by the lead for the tests that need a loaded game.
+    /// manager).
     /// </summary>
     private static void BootMainObject()
     {
         EngineLoop.Reset();
         new GameObject("MainObject").AddComponent<YMManagerOfManager>();
-    }
-
-    /// <summary>
-    /// The main object, then frames until the resource manager has downloaded the bundles and
-    /// loaded the tables.
-    /// </summary>
-    private static void BootGame()
-    {
-        BootMainObject();
-        for (int Frame = 0; Frame < 3000 && YMResourceManager.GetInstance().GetResourceStep() != YMResourceStep.Complete; ++Frame)
-        {
-            EngineLoop.RunFrame(1f / 30f);
-        }
-        Assert.Equal(YMResourceStep.Complete, YMResourceManager.GetInstance().GetResourceStep());
     }
 
     [Fact]
@@ -151,7 +136,8 @@ public class MapTests
     [Fact]
     public void SavedMapLoadsBackWithTheSameTilesAndSpawns()
     {
-        BootGame();
+        using GameSession Session = new GameSession();
+        Session.StartInTown();
 
         YMMapManager MapManager = YMMapManager.GetInstance();
         string SaveFilePath = YMSaveManager.GetInstance().GetSaveFilePath(YMUserDataManager.GetInstance().USN, TownMapIndex);
