@@ -116,13 +116,15 @@ public class YMGlobalFunc
     }
 
     /// <summary>
-    /// The cell of a world position, the inverse of YMConvertYMPointToVector3: the cell whose
-    /// position is nearest (less than 40 units away on each axis).
+    /// The cell a world position lies in, the inverse of YMConvertYMPointToVector3: a cell spans
+    /// 40 units either side of its x (left edge included) and the 80 units from its y up (its y
+    /// included), so a character's feet, and its left (x - 40) and right (x + 39) edges, fall in
+    /// its own cell.
     /// </summary>
     public static YMPoint YMConvertYMVector3ToPoint(Vector3 Pos)
     {
         float Row = (YMShardGameDefine.TILE_START_POS_Y - YMShardGameDefine.TILE_SIZE_HEIGHT - Pos.y) / YMShardGameDefine.TILE_SIZE_HEIGHT;
-        return new YMPoint(Mathf.RoundToInt(Pos.x / YMShardGameDefine.TILE_SIZE_WIDTH), Mathf.RoundToInt(Row));
+        return new YMPoint((int)Mathf.Floor(Pos.x / YMShardGameDefine.TILE_SIZE_WIDTH + 0.5f), (int)Mathf.Ceil(Row));
     }
     #endregion
 

@@ -53,6 +53,11 @@ public class YMTutorialScene01 : YMTutorialSceneBase {
 		if(_TutorialJoystickController == null)
 		{
             _TutorialJoystickController  = CreateTutorialJoystickController();
+            // Null until the local player's Start has made the joystick; no step starts before.
+            if(_TutorialJoystickController == null)
+            {
+                return;
+            }
             _TutorialJoystickController.LockUseItem = true;
 		}
 

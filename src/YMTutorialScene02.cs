@@ -57,6 +57,10 @@ public class YMTutorialScene02 : YMTutorialSceneBase
 		// not exist yet when Start runs.
 		if(_TutorialJoystickController == null) {
 			_TutorialJoystickController = CreateTutorialJoystickController();
+			// Null until the local player's Start has made the joystick; the steps use it.
+			if(_TutorialJoystickController == null) {
+				return;
+			}
 		}
 
 		if(_SpaceshipBGObject == null) {

@@ -129,11 +129,14 @@ public class YMUICreateAccountPopup : YMUIPopup
 		if (!TimeOut)
 		{
 			YMLSPacketCreateAccountAck yMLSPacketCreateAccountAck = PacketBase as YMLSPacketCreateAccountAck;
-			// A result that matches no case, success included, still shows a message; this one
-			// stays "ERROR".
+			// A result that matches no case still shows a message; this one stays "ERROR".
 			string text = "ERROR";
 			switch (yMLSPacketCreateAccountAck.m_Result)
 			{
+			case YMLSPacketCreateAccountAck.YMLSPacketResultType.NONE:
+				// Made: the login goes on with the login ack the server sends next.
+				DestoryPopup();
+				return;
 			case YMLSPacketCreateAccountAck.YMLSPacketResultType.ERROR_SAME_NICK_NAME:
 				text = YMDataManager.GetInstance().GetString(500, "이미 같은 닉네임이 있습니다.");
 				break;

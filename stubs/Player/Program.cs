@@ -4,6 +4,8 @@
 //                                      <object>:<Component>.<Method>, or <object>#<n>:..., picks the object
 //                                      where several have it)
 //   type <object> <text>               the value of the UIInput on that object
+//   key <KeyCode> [down|up]            a key pressed and released over one frame (Escape is the Back
+//                                      key), or held down / let go until the next key command
 //   show                               the active objects under the UI roots, with their labels' text
 //   wait <seconds>                     run frames for that long before the next command
 //   quit                               quit the game (also at the end of the input)
@@ -82,6 +84,17 @@ static class Program
 						throw new ArgumentException("type <object> <text>");
 					ViewFile.TypeText(words[1], string.Join(" ", words, 2, words.Length - 2));
 					break;
+				case "key":
+					if (words.Length < 2)
+						throw new ArgumentException("key <KeyCode> [down|up]");
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+					if (words.Length < 3 || words[2] == "down")
+						Input.SetKey(key, true);
+					if (words.Length < 3)
+						ViewFile.Frame();
+					if (words.Length < 3 || words[2] == "up")
+						Input.SetKey(key, false);
+					break;
 				case "show":
 					Console.Write(ViewFile.Show());
 					break;
@@ -92,7 +105,7 @@ static class Program
 					Application.Quit();
 					break;
 				default:
-					throw new ArgumentException("commands: call <Component>.<Method> [args], type <object> <text>, show, wait <seconds>, quit");
+					throw new ArgumentException("commands: call <Component>.<Method> [args], type <object> <text>, key <KeyCode> [down|up], show, wait <seconds>, quit");
 			}
 		}
 		catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is InvalidCastException)

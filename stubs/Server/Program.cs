@@ -1,6 +1,8 @@
 // Stand-in for the game's servers: the program. Starts the login, lobby (MM) and patch web servers on
 // 127.0.0.1 with the ports of its arguments (--login <port> --mm <port> --http <port>; 0 or absent
 // takes a free port), prints the bound ports, and runs until it is interrupted or terminated.
+// YM_MAINTENANCE=<text> answers every login with that maintenance notice; YM_MIN_LEVEL=<level> refuses
+// the server selection of a lower account; YM_SAVE_ERROR=<result> (e.g. ERROR_DB) refuses every map save.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -38,6 +40,9 @@ namespace YMStandIn
 
             YMServerHost Host = new YMServerHost();
             Host.Start(LoginPort, MMPort, HttpPort);
+            Host.MaintenanceMessage = Environment.GetEnvironmentVariable("YM_MAINTENANCE");
+            short.TryParse(Environment.GetEnvironmentVariable("YM_MIN_LEVEL"), out Host.MinLevelLimit);
+            Enum.TryParse(Environment.GetEnvironmentVariable("YM_SAVE_ERROR"), out Host.SaveMapError);
             Console.WriteLine("login " + Host.LoginPort);
             Console.WriteLine("mm " + Host.MMPort);
             Console.WriteLine("http " + Host.HttpPort);

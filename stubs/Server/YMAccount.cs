@@ -373,8 +373,8 @@ namespace YMStandIn
 
         /// <summary>
         /// A new account: starting money and cash, the stamina item, the first character of the
-        /// tables, in each gear slot the lowest-level item of that slot's equip type, and a welcome
-        /// mail with some stamina.
+        /// tables, in each gear slot the lowest-level item of that slot's equip type, the monster
+        /// gold warehouse, and a welcome mail with some stamina.
         /// </summary>
         public YMAccount Create(string LoginID, string NickName, YMServerTables Tables)
         {
@@ -422,6 +422,21 @@ namespace YMStandIn
                 {
                     Account.EquipItems[Slot] = Account.AddItem(Best, 1).ItemUniqueID;
                 }
+            }
+
+            // The monster gold warehouse (the lowest level one) that the statue's coins go into; it
+            // makes from now on.
+            YMItemTable.ItemTableData Warehouse = null;
+            foreach (YMItemTable.ItemTableData ItemData in Tables.Items.TableData.Values)
+            {
+                if (ItemData.ItemType == YMItemType.YMIT_MONSTER_GOLD_WAREHOUSE && (Warehouse == null || ItemData.ItemLevel < Warehouse.ItemLevel))
+                {
+                    Warehouse = ItemData;
+                }
+            }
+            if (Warehouse != null)
+            {
+                Account.AddItem(Warehouse, 0).RechargeStartTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             }
 
             if (Stamina != null)

@@ -1,7 +1,8 @@
 // Stand-in for the game's login server: login by device id, account creation with a nickname the
-// word filter accepts (answered, then the login ack the client waits for is pushed), the server list
-// (one lobby server: this machine and the MM port) and the server selection (key and token for the
-// lobby server).
+// word filter accepts (answered, then the login ack the client waits for is pushed), cancelling an
+// account's deletion (then the login ack is pushed too), the server list (one lobby server: this
+// machine and the MM port) and the server selection (key and token for the lobby server). A
+// maintenance notice or a lobby level limit set on the host is answered as the login server would.
 using System;
 using System.Collections.Generic;
 using YMPacket;
@@ -27,7 +28,12 @@ namespace YMStandIn
             YMAccount Account = _Host.Accounts.Find(Req.m_ID);
 
             YMLSPacketLoginAck Ack = new YMLSPacketLoginAck();
-            if (Account == null)
+            if (_Host.MaintenanceMessage != null)
+            {
+                Ack.m_Result = YMLSPacketLoginAck.YMLSPacketLoginResultType.ERROR_MAINTAINANCE;
+                Ack.m_Message = _Host.MaintenanceMessage;
+            }
+            else if (Account == null)
             {
                 Ack.m_Result = YMLSPacketLoginAck.YMLSPacketLoginResultType.ERROR_NONE_USER_ACCOUNT;
             }
@@ -79,10 +85,17 @@ namespace YMStandIn
 
         private void CancelDeleteAccountReq(YMConnection Connection, YMLSPacketCancelDeleteAccountReq Req)
         {
-            if (Connection.Account != null)
+            if (Connection.Account == null || Connection.Account.IsDeleting == false)
             {
-                Connection.Account.IsDeleting = false;
+                return;
             }
+
+            // Restored: the login ack the client waits for follows, as after a new account.
+            Connection.Account.IsDeleting = false;
+            YMLSPacketLoginAck LoginAck = new YMLSPacketLoginAck();
+            LoginAck.m_Result = YMLSPacketLoginAck.YMLSPacketLoginResultType.NONE;
+            LoginAck.m_USN = Connection.Account.USN;
+            Connection.Send(LoginAck);
         }
 
         private void ServerListReq(YMConnection Connection, YMLSPacketServerListReq Req)
@@ -93,6 +106,7 @@ namespace YMStandIn
             Info.m_ServerDesc = "127.0.0.1";
             Info.m_IP = "127.0.0.1";
             Info.m_Port = _Host.MMPort;
+            Info.m_MinLevelLimit = _Host.MinLevelLimit;
 
             YMLSPacketServerListAck Ack = new YMLSPacketServerListAck();
             Ack.m_Result = Connection.Account == null ? YMLSPacketServerListAck.YMLSPacketResultType.NONE : YMLSPacketServerListAck.YMLSPacketResultType.SUCCESS;
@@ -107,6 +121,10 @@ namespace YMStandIn
             if (Connection.Account == null || Req.m_SelectServerIndex != ServerIndex)
             {
                 Ack.m_Result = YMLSPacketSelectServerAck.YMLSPacketResultType.ERROR_INVALED_SERVER;
+            }
+            else if (Connection.Account.Level < _Host.MinLevelLimit)
+            {
+                Ack.m_Result = YMLSPacketSelectServerAck.YMLSPacketResultType.ERROR_MIN_LEVEL_LIMIT;
             }
             else
             {

@@ -3,7 +3,8 @@
 // flow that takes the player to a map, and the lobby requests (shop, bag, bank, equipment, compose,
 // enchant, characters, mail, quests, ranking, chat, buddies, buffs, monsters). Each request is
 // answered with success and the account changed as the request says, prices and counts taken from
-// the tables. Billing is never reported as paid.
+// the tables; a saved map's counters advance the quests (pushed, an achievement's reward as a pushed
+// mail). Billing is never reported as paid.
 using System;
 using System.Collections.Generic;
 using Shared;
@@ -58,7 +59,8 @@ namespace YMStandIn
             On<YMMMPacketClearTutorial>((Connection, Req) => Connection.Account.IsClearTutorial = true);
             On<YMMMPacketPing>((Connection, Req) => { });
             On<YMMMPacketExitClient>((Connection, Req) => { });
-            On<YMPacketTerminateClient>((Connection, Req) => Connection.Close());
+            // The client closes its own connection after telling the server it is leaving (YMExitScene).
+            On<YMPacketTerminateClient>((Connection, Req) => { });
 
             On<YMMMPacketBuyItem>(BuyItem);
             On<YMMMPacketSellItemReq>(SellItemReq);
@@ -388,6 +390,13 @@ namespace YMStandIn
             YMMMPacketSaveMapAck Ack = new YMMMPacketSaveMapAck();
             Ack.m_UpdateInfos = new List<YMPacketMineralInfo>();
             Ack.m_UpdateMonsterInfos = new List<YMPacketMonsterInfo>();
+            if (_Host.SaveMapError != YMMMPacketSaveMapAck.YMMMPacketResultType.NONE)
+            {
+                Ack.m_Result = _Host.SaveMapError;
+                Ack.m_SaveIndex = Req.m_SaveIndex;
+                Connection.Send(Ack);
+                return;
+            }
 
             if (Req.m_MineralInfos != null)
             {
@@ -417,6 +426,11 @@ namespace YMStandIn
                 foreach (YMPacketCounterInfo Counter in Req.m_CounterInfos)
                 {
                     AddCounter(Account, Counter.CounterType, Counter.TypeID, Counter.TypeCount);
+                    // The coins the tiles dropped come as this counter's count.
+                    if (Counter.CounterType == (byte)YMCounterType.YMCT_BG_COIN)
+                    {
+                        Account.Money += Counter.TypeCount;
+                    }
                 }
             }
 
@@ -454,6 +468,103 @@ namespace YMStandIn
             Ack.m_CharacterSN = Req.m_CharacterSN;
             Ack.m_FileHash = Req.m_FileHash;
             Connection.Send(Ack);
+
+            AdvanceQuests(Connection, Req.m_CounterInfos);
+        }
+
+        /// <summary>
+        /// The quests the saved counters advance: each current quest (its chain's quest before it
+        /// rewarded) counts the tiles broken, or the monsters (of its Value0, 0 any) killed, up to its
+        /// Value1; there it is complete. The changes are pushed; an achievement's reward comes as a
+        /// pushed mail.
+        /// </summary>
+        private void AdvanceQuests(YMConnection Connection, List<YMPacketCounterInfo> CounterInfos)
+        {
+            YMAccount Account = Connection.Account;
+            YMMMPacketReceivedQuestUpdate Update = new YMMMPacketReceivedQuestUpdate();
+            Update.m_UpdateUserQuestInfos = new List<YMPacketUpdaqteUserQuestInfo>();
+            YMMMPacketReceivedMails Mails = new YMMMPacketReceivedMails();
+            Mails.m_MailInfos = new List<YMPacketMailInfo>();
+            foreach (YMQuestTable.YMQuestTableData Quest in Tables.Quests.TableData.Values)
+            {
+                YMPacketUserQuestReceivedInfo Received;
+                Account.Quests.TryGetValue(Quest.QuestID, out Received);
+                if (Quest.IsActive == false || Account.Level < Quest.LevelLimit || (Received != null && Received.IsComplate)
+                    || IsQuestWaiting(Account, Quest))
+                {
+                    continue;
+                }
+
+                int Count = 0;
+                foreach (YMPacketCounterInfo Counter in CounterInfos ?? new List<YMPacketCounterInfo>())
+                {
+                    if ((Quest.QuestType == YMQuestType.YMQT_TILE_BREAK_COUNT && Counter.CounterType == (byte)YMCounterType.YMCT_TILE_BG)
+                        || (Quest.QuestType == YMQuestType.YMQT_KILL_MONSTER_COUNT && Counter.CounterType == (byte)YMCounterType.YMCT_MONSTER
+                            && (Quest.Value0 == 0 || Quest.Value0 == Counter.TypeID)))
+                    {
+                        Count += Counter.TypeCount;
+                    }
+                }
+                if (Count <= 0)
+                {
+                    continue;
+                }
+
+                if (Received == null)
+                {
+                    Received = new YMPacketUserQuestReceivedInfo();
+                    Received.QuestID = Quest.QuestID;
+                    Account.Quests.Add(Quest.QuestID, Received);
+                }
+                Received.value0 = Math.Min(Quest.Value1, Received.value0 + Count);
+                Received.IsComplate = Received.value0 >= Quest.Value1;
+                YMRewardTable.YMRewardTableData Reward;
+                if (Received.IsComplate && Quest.QuestKind == YMQuestKind.YMQK_ACHIEVEMENT && Tables.Rewards.TableData.TryGetValue(Quest.RewardID, out Reward))
+                {
+                    Received.IsReceivedItem = true;
+                    YMPacketMailInfo Mail = new YMPacketMailInfo();
+                    Mail.MailUniqueID = Account.NewUniqueID();
+                    Mail.MailType = (byte)YMMailType.YMMT_REWARD;
+                    Mail.LocalizationTableID = Quest.LocalizationTableID;
+                    Mail.ReceiveItemID = Reward.ItemID;
+                    Mail.ReceiveItemCount = Reward.ItemCount;
+                    Mail.MailMessage = string.Empty;
+                    Mail.DeleteDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds();
+                    Account.Mails.Add(Mail.MailUniqueID, Mail);
+                    Mails.m_MailInfos.Add(Mail);
+                }
+
+                YMPacketUpdaqteUserQuestInfo Info = new YMPacketUpdaqteUserQuestInfo();
+                Info.UpdateQuestID = Quest.QuestID;
+                Info.UserQuestReceivedInfo = Received;
+                Update.m_UpdateUserQuestInfos.Add(Info);
+            }
+
+            if (Update.m_UpdateUserQuestInfos.Count > 0)
+            {
+                Connection.Send(Update);
+            }
+            if (Mails.m_MailInfos.Count > 0)
+            {
+                Connection.Send(Mails);
+            }
+        }
+
+        /// <summary>
+        /// True while the quest that links to this one (its chain's earlier quest) is not rewarded.
+        /// </summary>
+        private bool IsQuestWaiting(YMAccount Account, YMQuestTable.YMQuestTableData Quest)
+        {
+            foreach (YMQuestTable.YMQuestTableData Earlier in Tables.Quests.TableData.Values)
+            {
+                YMPacketUserQuestReceivedInfo Received;
+                if (Earlier.QuestLinkID == Quest.QuestID
+                    && (Account.Quests.TryGetValue(Earlier.QuestID, out Received) == false || Received.IsReceivedItem == false))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static YMPacketMineralInfo ToMineralInfo(YMPacketUserItemInfo Item)
@@ -904,7 +1015,8 @@ namespace YMStandIn
             YMPacketUserItemInfo Material = Account.GetItem(Req.m_MaterialItemUniqueID);
 
             if (ResultData == null || (Req.m_TargetItemUniqueID != 0 && Target == null)
-                || (Req.m_MaterialItemUniqueID != 0 && Material == null && MaterialCharacter == null))
+                || (Req.m_MaterialItemUniqueID != 0 && Material == null && MaterialCharacter == null)
+                || (Material != null && (Material == Target || Account.IsEquipped(Material.ItemUniqueID))))
             {
                 Ack.m_Result = YMMMPacketComposeAck.YMMMPacketResultType.ERROR_COMPOSE;
             }
@@ -919,9 +1031,24 @@ namespace YMStandIn
             else
             {
                 Ack.m_Result = YMMMPacketComposeAck.YMMMPacketResultType.SUCCESS;
+                // The target and the material the request names count as one of the needed items of
+                // their id; the rest of the needed items are taken from the bag.
+                int[] NeedCounts = (int[])Compose.NeedItemCount.Clone();
+                foreach (YMPacketUserItemInfo Named in new[] { Target, Material })
+                {
+                    for (int i = 0; Named != null && i < NeedCounts.Length; ++i)
+                    {
+                        if (Compose.NeedItemID[i] == Named.ItemID && NeedCounts[i] > 0)
+                        {
+                            NeedCounts[i]--;
+                            break;
+                        }
+                    }
+                }
+                int EquipSlot = Target != null ? Array.IndexOf(Account.EquipItems, Target.ItemUniqueID) : -1;
                 for (int i = 0; i < Compose.NeedItemID.Length; ++i)
                 {
-                    TakeItems(Account, Compose.NeedItemID[i], Compose.NeedItemCount[i], Ack.m_ItemUniqueIDs, Ack.m_ItemCount);
+                    TakeItems(Account, Compose.NeedItemID[i], NeedCounts[i], Ack.m_ItemUniqueIDs, Ack.m_ItemCount);
                 }
                 foreach (YMPacketUserItemInfo Used in new[] { Target, Material })
                 {
@@ -955,9 +1082,14 @@ namespace YMStandIn
                     YMPacketUserItemInfo Result = Account.AddItem(ResultData, 1);
                     if (Target != null)
                     {
+                        // The made item starts at level 1, keeps the target's enchant and takes its
+                        // equip slot.
                         Result.EnchantCount = Target.EnchantCount;
                         Result.AddEnchantPercent = Target.AddEnchantPercent;
-                        Result.Exp = Target.Exp;
+                        if (EquipSlot >= 0)
+                        {
+                            Account.EquipItems[EquipSlot] = Result.ItemUniqueID;
+                        }
                     }
                     Ack.m_ComposeItemUniqueID = Result.ItemUniqueID;
                     Ack.m_ComposeItemCount = Result.ItemCount;
@@ -1349,7 +1481,8 @@ namespace YMStandIn
         }
 
         /// <summary>
-        /// Gives the quest's reward (its item and user exp, with the level from the exp table) once.
+        /// Gives a completed quest's reward (its item and user exp, with the level from the exp
+        /// table) once.
         /// </summary>
         private void QuestGetItemReq(YMConnection Connection, YMMMPacketQuestGetItemReq Req)
         {
@@ -1369,20 +1502,13 @@ namespace YMStandIn
             {
                 Ack.m_Result = YMMMPacketQuestGetItemAck.YMMMPacketResultType.ERROR_QUEST_ITEM;
             }
-            else if (Received != null && Received.IsReceivedItem)
+            else if (Received == null || Received.IsComplate == false || Received.IsReceivedItem)
             {
                 Ack.m_Result = YMMMPacketQuestGetItemAck.YMMMPacketResultType.ERROR_QUEST_COMPLETE;
             }
             else
             {
                 Ack.m_Result = YMMMPacketQuestGetItemAck.YMMMPacketResultType.SUCCESS;
-                if (Received == null)
-                {
-                    Received = new YMPacketUserQuestReceivedInfo();
-                    Received.QuestID = Req.m_QuestID;
-                    Account.Quests.Add(Req.m_QuestID, Received);
-                }
-                Received.IsComplate = true;
                 Received.IsReceivedItem = true;
 
                 YMPacketUserItemInfo Item = Account.Give(Reward.ItemID, Reward.ItemCount);
@@ -1543,7 +1669,7 @@ namespace YMStandIn
         }
 
         /// <summary>
-        /// Selects the achievement of a completed quest as the title.
+        /// Selects the achievement of a completed quest as the title; quest 0 clears the title.
         /// </summary>
         private void ChangeAppellationReq(YMConnection Connection, YMMMChangeAppellationReq Req)
         {
@@ -1551,7 +1677,12 @@ namespace YMStandIn
             YMMMChangeAppellationAck Ack = new YMMMChangeAppellationAck();
             YMQuestTable.YMQuestTableData Quest;
             YMPacketUserQuestReceivedInfo Received;
-            if (Tables.Quests.TableData.TryGetValue(Req.m_QuestID, out Quest) && Quest.AchievementID > 0
+            if (Req.m_QuestID == 0)
+            {
+                Ack.m_Result = YMMMChangeAppellationAck.YMMMPacketResultType.SUCCESS;
+                Account.SelectAchivementID = 0;
+            }
+            else if (Tables.Quests.TableData.TryGetValue(Req.m_QuestID, out Quest) && Quest.AchievementID > 0
                 && Account.Quests.TryGetValue(Req.m_QuestID, out Received) && Received.IsComplate)
             {
                 Ack.m_Result = YMMMChangeAppellationAck.YMMMPacketResultType.SUCCESS;
@@ -1567,7 +1698,8 @@ namespace YMStandIn
         }
 
         /// <summary>
-        /// A chat line goes to every player on this server, the sender included.
+        /// A chat line goes to every player on this server, the sender included, but not to those who
+        /// block the sender.
         /// </summary>
         private void ChatReq(YMConnection Connection, YMMMPacketChatReq Req)
         {
@@ -1588,6 +1720,11 @@ namespace YMStandIn
             }
             foreach (YMConnection Player in Players)
             {
+                YMPacketUserBuddyInfo Buddy;
+                if (Player.Account.Buddies.TryGetValue(Account.USN, out Buddy) && Buddy.m_BuddyType == (byte)YMBuddyType.YMBUDDY_BLOCK)
+                {
+                    continue;
+                }
                 Player.Send(Ack);
             }
         }

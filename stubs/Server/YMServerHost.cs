@@ -13,6 +13,23 @@ namespace YMStandIn
         private YMMMService _MM;
         private YMPatchService _Patch;
 
+        /// <summary>
+        /// While set, the login server answers every login with this maintenance notice.
+        /// </summary>
+        public string MaintenanceMessage;
+
+        /// <summary>
+        /// The lowest level the lobby server lets in (0: any); a lower account's server selection is
+        /// refused.
+        /// </summary>
+        public short MinLevelLimit;
+
+        /// <summary>
+        /// While set (not NONE), the lobby server refuses every map save with this result and keeps
+        /// the account as it was.
+        /// </summary>
+        public YMPacket.YMMMPacketSaveMapAck.YMMMPacketResultType SaveMapError;
+
         public int LoginPort { get { return _Login.Port; } }
         public int MMPort { get { return _MM.Port; } }
         public int HttpPort { get { return _Patch.Port; } }

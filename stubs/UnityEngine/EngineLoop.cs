@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: holds the live objects and runs one frame at a time
-// (Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame destroys, a pending level load).
+// (Start, triggers, Update, coroutines, LateUpdate, OnGUI, end-of-frame destroys, a pending level load).
 // The host (the Player, or a test) calls RunFrame; Reset destroys everything for a new boot.
 using System;
 using System.Collections.Generic;
@@ -35,6 +35,7 @@ namespace UnityEngine
 					SendMessage(mb, "Start");
 				}
 			}
+			Physics.Simulate();
 			Broadcast("Update");
 			RunCoroutines();
 			Broadcast("LateUpdate");

@@ -154,9 +154,10 @@ public class DataTests
         Vector3 Below = YMGlobalFunc.YMConvertYMPointToVector3(new YMPoint(3, 13), 20f);
         Assert.Equal(Pos.y, Below.y + 80f);
 
-        // A position belongs to the nearest cell.
+        // A position belongs to the cell spanning 40 either side of its x and 80 up from its y.
         Assert.True(new YMPoint(3, 12) == YMGlobalFunc.YMConvertYMVector3ToPoint(new Vector3(270f, -210f, 0f)));
-        Assert.True(new YMPoint(3, 11) == YMGlobalFunc.YMConvertYMVector3ToPoint(new Vector3(240f, -190f, 0f)));
+        Assert.True(new YMPoint(3, 12) == YMGlobalFunc.YMConvertYMVector3ToPoint(new Vector3(240f, -190f, 0f)));
+        Assert.True(new YMPoint(3, 11) == YMGlobalFunc.YMConvertYMVector3ToPoint(new Vector3(200f, -160f, 0f)));
         Assert.True(new YMPoint(4, 12) == YMGlobalFunc.YMConvertYMVector3ToPoint(new Vector3(290f, -240f, 0f)));
     }
 

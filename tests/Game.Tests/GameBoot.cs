@@ -158,10 +158,10 @@ public class GameSession : IDisposable
     }
 
     /// <summary>
-    /// A player whose account exists and has done the tutorial: boot, login, into the town (map 100).
-    /// Returns the account on the server.
+    /// A player whose account exists and has done the tutorial, set up on the server as Setup says:
+    /// boot, login, into the town (map 100). Returns the account on the server.
     /// </summary>
-    public YMStandIn.YMAccount StartInTown()
+    public YMStandIn.YMAccount StartInTown(Action<YMStandIn.YMAccount> Setup = null)
     {
         string DeviceID = "test-device-" + Guid.NewGuid().ToString("N");
         YMStandIn.YMAccount Account;
@@ -169,11 +169,21 @@ public class GameSession : IDisposable
         {
             Account = Host.Accounts.Create(DeviceID, NickName, Host.Tables);
             Account.IsClearTutorial = true;
+            Setup?.Invoke(Account);
         }
         Boot(DeviceID);
         Login();
         WaitInGame(100);
         return Account;
+    }
+
+    /// <summary>
+    /// Closes the tips popup the town shows first.
+    /// </summary>
+    public void CloseTips()
+    {
+        Xunit.Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUITooltipPopup>() != null, 5f), "the town showed no tips");
+        ViewFile.Call("YMUITooltipPopup.ClosePopup");
     }
 
     public void Dispose()
