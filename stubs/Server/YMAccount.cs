@@ -374,7 +374,7 @@ namespace YMStandIn
         /// <summary>
         /// A new account: starting money and cash, the stamina item, the first character of the
         /// tables, in each gear slot the lowest-level item of that slot's equip type, the monster
-        /// gold warehouse, and a welcome mail with some stamina.
+        /// gold warehouse, the free boss ticket, and a welcome mail with some stamina.
         /// </summary>
         public YMAccount Create(string LoginID, string NickName, YMServerTables Tables)
         {
@@ -437,6 +437,13 @@ namespace YMStandIn
             if (Warehouse != null)
             {
                 Account.AddItem(Warehouse, 0).RechargeStartTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            }
+
+            // The free boss ticket the spaceship offers, one a day from now on (RechargeItemTable).
+            YMItemTable.ItemTableData Ticket;
+            if (Tables.Items.TableData.TryGetValue((int)YMItemManager.ChangeBuySpecial.YMS_FREEBOSSBOX, out Ticket))
+            {
+                Account.AddItem(Ticket, 0).RechargeStartTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             }
 
             if (Stamina != null)
