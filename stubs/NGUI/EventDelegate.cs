@@ -17,9 +17,9 @@ public class EventDelegate
 	[NonSerialized] Callback m_Callback;
 	[NonSerialized] bool m_RawDelegate;
 
-	EventDelegate()
+	public EventDelegate()
 	{
-		// for Instantiate's copy
+		// for Instantiate's copy and for Views.txt
 	}
 
 	public EventDelegate(MonoBehaviour target, string methodName)

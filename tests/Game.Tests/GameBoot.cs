@@ -20,6 +20,15 @@ public static class GameBoot
 
     public static void Start()
     {
+        // The last boot's folder goes; a file still held open leaves it for the system to clear.
+        try
+        {
+            if (DataFolder != null)
+                Directory.Delete(DataFolder, true);
+        }
+        catch (IOException)
+        {
+        }
         DataFolder = Path.Combine(Path.GetTempPath(), "ymgame-test-" + Guid.NewGuid().ToString("N"));
         EngineLoop.Reset();
         ProcessStatics.Restore();

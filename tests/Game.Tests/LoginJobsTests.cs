@@ -102,6 +102,7 @@ public class LoginJobsTests
             Assert.Equal(YMDataManager.GetInstance().GetString(9035, "약관을 동의하지 않으면 게임을 플레이 할 수 없습니다.", YMLanguageType.Language),
                 UnityEngine.Object.FindObjectOfType<YMUIMiniMessageBox>().MessageLable.text);
             Assert.Equal(0, PlayerPrefs.GetInt(SettingNames.IsTermsOfUse, 0));
+            Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUIMiniMessageBox>() == null, 3f), "the message stayed");
 
             ViewFile.Call("User:UIToggle.Set", "true");
             ViewFile.Call("YMUITermsOfUsePopup.OKButtonClick");

@@ -116,6 +116,45 @@ public class MapJobsTests
     }
 
     [Fact]
+    public void SpaceshipNeedsThePreviousBossAndWaitsTenSecondsBetweenMoves()
+    {
+        using (GameSession Session = new GameSession())
+        {
+            // Level 2 is enough for mine 2, but the boss cave's boss was never beaten.
+            Start(Session, 100, A => A.Level = 2);
+            YMLocalPlayerObject Player = YMObjectManager.GetInstance().GetLocalPlayer();
+
+            // A shaft down to the town's end point first, the way up from it later.
+            WalkTo(21);
+            Hold(KeyCode.DownArrow, () => Player.GetCurrentPoint().y == 20, 25f, "the player did not reach the town's end");
+            FlyOutRight(Player);
+            OpenSpaceship();
+            ViewFile.Call("SpaceshipStage(Clone)#4:YMUISpaceshipStageObject.ChangeMapClick");
+            AssertShown(Text(4965, ""));
+            ViewFile.Call("SpaceshipStage(Clone)#2:YMUISpaceshipStageObject.ChangeMapClick");
+            Session.WaitInGame(1);
+            CloseTips();
+
+            // Straight back to the town through mine 1's previous portal and up its end shaft:
+            // the spaceship is not ready yet, whatever the map.
+            Player = YMObjectManager.GetInstance().GetLocalPlayer();
+            Tap(KeyCode.RightArrow);
+            Assert.True(GameBoot.RunUntil(() => !Player.IsMoving(), 3f));
+            Tap(KeyCode.LeftArrow);
+            Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUIPortalMessage>() != null, 3f), "no way back to the town");
+            ViewFile.Call("PortalMessage(Clone):YMUIPortalMessage.UsePortalClick");
+            Session.WaitInGame(100);
+            CloseTips();
+            FlyOutRight(YMObjectManager.GetInstance().GetLocalPlayer());
+            OpenSpaceship();
+            ViewFile.Call("SpaceshipStage(Clone)#4:YMUISpaceshipStageObject.ChangeMapClick");
+            string Wait = Text(4963, "");
+            AssertShown(Wait.Substring(Wait.IndexOf("}") + 1));
+            Assert.Equal(100, YMMapManager.GetInstance().CurrentMapIndex);
+        }
+    }
+
+    [Fact]
     public void TutorialOneTeachesTheControlsSellingAndBuyingThenTutorialTwoCanBeSkipped()
     {
         using (GameSession Session = new GameSession())
