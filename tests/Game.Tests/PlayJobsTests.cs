@@ -205,8 +205,9 @@ public class PlayJobsTests
             Assert.True(System.IO.File.Exists(MapFile));
 
             // The next start of the game on this device loads the town from it.
+            byte[] Saved = System.IO.File.ReadAllBytes(MapFile);
             Session.Boot(Account.LoginID);
-            System.IO.File.Copy(MapFile, System.IO.Path.Combine(GameBoot.DataFolder, System.IO.Path.GetFileName(MapFile)));
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameBoot.DataFolder, System.IO.Path.GetFileName(MapFile)), Saved);
             Session.Login();
             Session.WaitInGame(100);
             for (int y = 10; y <= 12; y++)
