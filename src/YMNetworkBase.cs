@@ -99,26 +99,12 @@ public class YMUserSock
 				}
 				Count += Read;
 
-				int Offset = 0;
-				int PacketType;
-				int FrameSize;
-				while (YMPacketBase.PeekFrame(Buffer, Offset, Count - Offset, out PacketType, out FrameSize))
-				{
-					byte[] Frame = new byte[FrameSize];
-					System.Buffer.BlockCopy(Buffer, Offset, Frame, 0, FrameSize);
-					_Frames.Enqueue((PacketType, Frame));
-					Offset += FrameSize;
-				}
-
 				// The stream cannot be realigned after bytes that are not a frame.
-				if (FrameSize < 0)
+				if (YMPacketBase.TakeFrames(Buffer, ref Count, (PacketType, Frame) => _Frames.Enqueue((PacketType, Frame))) == false)
 				{
 					YMDebug.Log(YMLogType.NETWORK, "Broken frame from " + Host + ":" + Port);
 					break;
 				}
-
-				System.Buffer.BlockCopy(Buffer, Offset, Buffer, 0, Count - Offset);
-				Count -= Offset;
 			}
 		}
 		catch (Exception e)

@@ -189,6 +189,33 @@ namespace YMPacket
             }
             return true;
         }
+
+        /// <summary>
+        /// Hands each whole frame at the start of the Count bytes of Data to OnFrame (its packet
+        /// type and a copy of the frame), then moves the rest to the front; Count becomes what is
+        /// kept. False when bytes there cannot be a frame, so the stream cannot be realigned.
+        /// </summary>
+        public static bool TakeFrames(byte[] Data, ref int Count, Action<int, byte[]> OnFrame)
+        {
+            int Offset = 0;
+            int FramePacketType;
+            int FrameSize;
+            while (PeekFrame(Data, Offset, Count - Offset, out FramePacketType, out FrameSize))
+            {
+                byte[] Frame = new byte[FrameSize];
+                Buffer.BlockCopy(Data, Offset, Frame, 0, FrameSize);
+                Offset += FrameSize;
+                OnFrame(FramePacketType, Frame);
+            }
+            if (FrameSize < 0)
+            {
+                return false;
+            }
+
+            Buffer.BlockCopy(Data, Offset, Data, 0, Count - Offset);
+            Count -= Offset;
+            return true;
+        }
         #endregion
 
         #region Writers (write or read by direction)

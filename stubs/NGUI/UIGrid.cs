@@ -24,14 +24,7 @@ public class UIGrid : UIWidgetContainer
 	// right (Vertical), starting at the grid's origin.
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; i++)
-		{
-			Transform child = t.GetChild(i);
-			if (child.gameObject.activeSelf)
-				list.Add(child);
-		}
+		List<Transform> list = ActiveChildren();
 		if (onCustomSort != null)
 			list.Sort(onCustomSort);
 

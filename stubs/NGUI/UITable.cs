@@ -13,14 +13,7 @@ public class UITable : UIWidgetContainer
 	// take no room.
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; i++)
-		{
-			Transform child = t.GetChild(i);
-			if (child.gameObject.activeSelf)
-				list.Add(child);
-		}
+		List<Transform> list = ActiveChildren();
 
 		int perRow = columns > 0 ? columns : System.Math.Max(1, list.Count);
 		int rows = (list.Count + perRow - 1) / perRow;

@@ -1465,18 +1465,27 @@ namespace YMStandIn
             Connection.Send(Ack);
         }
 
+        /// <summary>
+        /// Removes each of Keys (none when null) from From; returns the keys that were there.
+        /// </summary>
+        private static List<long> RemoveEach<TValue>(Dictionary<long, TValue> From, List<long> Keys)
+        {
+            List<long> Removed = new List<long>();
+            foreach (long Key in Keys ?? new List<long>())
+            {
+                if (From.Remove(Key))
+                {
+                    Removed.Add(Key);
+                }
+            }
+            return Removed;
+        }
+
         private void MailDeleteReq(YMConnection Connection, YMMMPacketMailDeleteReq Req)
         {
             YMMMPacketMailDeleteAck Ack = new YMMMPacketMailDeleteAck();
             Ack.m_Result = YMMMPacketMailDeleteAck.YMMMPacketResultType.SUCCESS;
-            Ack.m_DeleteMailUniqueIDs = new List<long>();
-            foreach (long MailUniqueID in Req.m_DeleteMailUniqueIDs ?? new List<long>())
-            {
-                if (Connection.Account.Mails.Remove(MailUniqueID))
-                {
-                    Ack.m_DeleteMailUniqueIDs.Add(MailUniqueID);
-                }
-            }
+            Ack.m_DeleteMailUniqueIDs = RemoveEach(Connection.Account.Mails, Req.m_DeleteMailUniqueIDs);
             Connection.Send(Ack);
         }
 
@@ -1754,14 +1763,7 @@ namespace YMStandIn
         {
             YMMMPacketBuddyDeleteAck Ack = new YMMMPacketBuddyDeleteAck();
             Ack.m_Result = YMMMPacketBuddyDeleteAck.YMMMPacketResultType.SUCCESS;
-            Ack.m_USNs = new List<long>();
-            foreach (long USN in Req.m_USNs ?? new List<long>())
-            {
-                if (Connection.Account.Buddies.Remove(USN))
-                {
-                    Ack.m_USNs.Add(USN);
-                }
-            }
+            Ack.m_USNs = RemoveEach(Connection.Account.Buddies, Req.m_USNs);
             Connection.Send(Ack);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers (the login and lobby "MM" servers): the TCP side they share. One
-// thread per client reads frames (YMPacketBase.PeekFrame) and hands each to the packet handler
+// thread per client reads frames (YMPacketBase.TakeFrames) and hands each to the packet handler
 // registered for its type; answers and pushes go back as the game's own packets (GetSendBuffer).
 using System;
 using System.Collections.Generic;
@@ -168,24 +168,11 @@ namespace YMStandIn
                     }
                     Count += Read;
 
-                    int Offset = 0;
-                    int PacketType;
-                    int FrameSize;
-                    while (YMPacketBase.PeekFrame(Buffer, Offset, Count - Offset, out PacketType, out FrameSize))
-                    {
-                        byte[] Frame = new byte[FrameSize];
-                        System.Buffer.BlockCopy(Buffer, Offset, Frame, 0, FrameSize);
-                        Offset += FrameSize;
-                        Dispatch(Connection, PacketType, Frame);
-                    }
-                    if (FrameSize < 0)
+                    if (YMPacketBase.TakeFrames(Buffer, ref Count, (PacketType, Frame) => Dispatch(Connection, PacketType, Frame)) == false)
                     {
                         Console.Error.WriteLine("[Server] bad frame, closing the connection");
                         break;
                     }
-
-                    System.Buffer.BlockCopy(Buffer, Offset, Buffer, 0, Count - Offset);
-                    Count -= Offset;
                 }
             }
             catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException || e is SocketException)

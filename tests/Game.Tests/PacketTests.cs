@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Packets written with GetSendBuffer and read back with ReadPacket, and frames cut out of a
-    /// received byte stream with PeekFrame.
+    /// received byte stream with TakeFrames.
     /// </summary>
     public class PacketTests
     {
@@ -22,27 +22,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Collects bytes as a socket hands them over and returns each whole frame, read into a new
-        /// packet of its type.
+        /// Adds bytes as a socket hands them over and returns each whole frame that TakeFrames cuts
+        /// out, read into a new packet of its type.
         /// </summary>
-        private static List<YMPacketBase> Receive(List<byte> Pending, byte[] Chunk)
+        private static List<YMPacketBase> Receive(byte[] Pending, ref int Count, byte[] Chunk)
         {
-            Pending.AddRange(Chunk);
+            Chunk.CopyTo(Pending, Count);
+            Count += Chunk.Length;
             List<YMPacketBase> Packets = new List<YMPacketBase>();
-            int PacketType;
-            int FrameSize;
-            while (YMPacketBase.PeekFrame(Pending.ToArray(), 0, Pending.Count, out PacketType, out FrameSize))
+            Assert.True(YMPacketBase.TakeFrames(Pending, ref Count, (PacketType, Frame) =>
             {
-                byte[] Frame = Pending.GetRange(0, FrameSize).ToArray();
-                Pending.RemoveRange(0, FrameSize);
                 YMPacketBase Packet;
                 if (PacketType == YMLSPacketLoginAck.PACKET_TYPE) Packet = new YMLSPacketLoginAck();
                 else if (PacketType == (int)YMMMPacketType.YMMMPT_SC_RANK_DETAIL_INFO_ACK) Packet = new YMMMPacketRankDetailInfoAck();
                 else throw new InvalidOperationException("unexpected packet " + PacketType);
                 Assert.True(Packet.ReadPacket(Frame));
                 Packets.Add(Packet);
-            }
-            Assert.NotEqual(-1, FrameSize);
+            }));
             return Packets;
         }
 
@@ -177,14 +173,15 @@ namespace Game.Tests
         public void FrameSplitAcrossTwoReadsComesOutOnce()
         {
             byte[] Frame = MakeRankDetailAck().GetSendBuffer();
-            List<byte> Pending = new List<byte>();
+            byte[] Pending = new byte[YMPacketDefine.MAX_PACKET_SIZE];
+            int Count = 0;
 
-            Assert.Empty(Receive(Pending, Frame.AsSpan(0, 5).ToArray()));
-            List<YMPacketBase> Packets = Receive(Pending, Frame.AsSpan(5).ToArray());
+            Assert.Empty(Receive(Pending, ref Count, Frame.AsSpan(0, 5).ToArray()));
+            List<YMPacketBase> Packets = Receive(Pending, ref Count, Frame.AsSpan(5).ToArray());
 
             YMMMPacketRankDetailInfoAck Ack = Assert.IsType<YMMMPacketRankDetailInfoAck>(Assert.Single(Packets));
             Assert.Equal("광부킹", Ack.m_RankDetailInfo.NickName);
-            Assert.Empty(Pending);
+            Assert.Equal(0, Count);
         }
 
         [Fact]
@@ -195,14 +192,15 @@ namespace Game.Tests
             byte[] Chunk = new byte[First.Length + Second.Length];
             First.CopyTo(Chunk, 0);
             Second.CopyTo(Chunk, First.Length);
-            List<byte> Pending = new List<byte>();
+            byte[] Pending = new byte[YMPacketDefine.MAX_PACKET_SIZE];
+            int Count = 0;
 
-            List<YMPacketBase> Packets = Receive(Pending, Chunk);
+            List<YMPacketBase> Packets = Receive(Pending, ref Count, Chunk);
 
             Assert.Equal(2, Packets.Count);
             Assert.Equal(1L, (long)Assert.IsType<YMLSPacketLoginAck>(Packets[0]).m_USN);
             Assert.Equal(-2, Assert.IsType<YMMMPacketRankDetailInfoAck>(Packets[1]).m_RankDetailInfo.WeekRank);
-            Assert.Empty(Pending);
+            Assert.Equal(0, Count);
         }
 
         [Fact]
