@@ -24,6 +24,11 @@ namespace YMStandIn
         public bool IsDeleting;
         public string Token;
 
+        /// <summary>
+        /// The app hash (YMHackManager.Hash) the account's last login sent.
+        /// </summary>
+        public string ApkHash;
+
         public short Level = 1;
         public int EXP;
         public long Score;

@@ -26,6 +26,10 @@ namespace YMStandIn
         {
             Connection.LoginID = Req.m_ID;
             YMAccount Account = _Host.Accounts.Find(Req.m_ID);
+            if (Account != null)
+            {
+                Account.ApkHash = Req.m_ApkHash;
+            }
 
             YMLSPacketLoginAck Ack = new YMLSPacketLoginAck();
             if (_Host.MaintenanceMessage != null)

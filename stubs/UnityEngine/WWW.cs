@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.WWW): a download. http:// and https:// go through HttpClient
-// in the background (the frame loop never waits); file:// reads the disk. A coroutine that yields it waits
+// in the background (the frame loop never waits); file:// reads the disk, and jar:file://<archive>!/<entry>
+// an entry of the installed package, here a folder (see AndroidJavaObject). A coroutine that yields it waits
 // until it is done. LoadFromCacheOrDownload keeps each downloaded version in the Caching folder.
 using System;
 using System.IO;
@@ -45,6 +46,14 @@ namespace UnityEngine
 					Finish(null, null);
 				else
 					Finish(null, "Couldn't open file " + path);
+			}
+			else if (url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase))
+			{
+				string path = url.Substring("jar:file://".Length).Replace("!/", "/");
+				if (File.Exists(path))
+					Finish(File.ReadAllBytes(path), null);
+				else
+					Finish(null, "Couldn't open " + url);
 			}
 			else
 			{

@@ -147,6 +147,9 @@ public class LoginJobsTests
             Assert.Equal(100, YMMapManager.GetInstance().CurrentMapIndex);
             Assert.Equal(Account.USN, (long)YMUserDataManager.GetInstance().USN);
             Assert.True(YMObjectManager.GetInstance().GetLocalPlayer() != null, "no local character");
+            // The login sent the hash YMHackManager made of the installed package.
+            Assert.False(string.IsNullOrEmpty(Account.ApkHash));
+            Assert.Equal(YMHackManager.GetInstance().Hash, Account.ApkHash);
         }
     }
 
