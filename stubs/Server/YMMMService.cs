@@ -71,6 +71,7 @@ namespace YMStandIn
             On<YMMMPacketComposeReq>(ComposeReq);
             On<YMMMPacketComposeExpReq>(ComposeExpReq);
             On<YMMMPacketEnchantItemReq>(EnchantItemReq);
+            On<YMMMPacketEnchantGradeReq>(EnchantGradeReq);
             On<YMMMPacketChangeCharacterReq>(ChangeCharacterReq);
             On<YMMMPacketUserBankUpdateReq>(UserBankUpdateReq);
             On<YMMMPacketMailGetItemReq>(MailGetItemReq);
@@ -1315,6 +1316,61 @@ namespace YMStandIn
             }
             Ack.m_Cash = Account.Cash;
             Ack.m_Money = Account.Money;
+            Connection.Send(Ack);
+        }
+
+        /// <summary>
+        /// Takes the item to its grade's next enchant step, for that row's price: the step succeeds
+        /// by the row's EnchantPercent plus the item's AddEnchantPercent; a failure adds the row's
+        /// FailedAddPercent to the item's, a success clears it for the next step.
+        /// </summary>
+        private void EnchantGradeReq(YMConnection Connection, YMMMPacketEnchantGradeReq Req)
+        {
+            YMAccount Account = Connection.Account;
+            YMMMPacketEnchantGradeAck Ack = new YMMMPacketEnchantGradeAck();
+            Ack.m_ItemUniqueID = Req.m_ItemUniqueID;
+            YMPacketUserItemInfo Item = Account.GetItem(Req.m_ItemUniqueID);
+            YMItemTable.ItemTableData ItemData = Item != null ? Account.GetItemData(Item.ItemID) : null;
+            YMEnchantGradeTable.EnchantGradeTableData Enchant = ItemData != null ? Tables.EnchantGrade.GetEnchantData(ItemData.Grade, Item.EnchantCount + 1) : null;
+
+            if (Item == null)
+            {
+                Ack.m_Result = YMMMPacketEnchantGradeAck.YMMMPacketResultType.ERROR_NOT_HAVE_ITEM;
+            }
+            else if (ItemData == null)
+            {
+                Ack.m_Result = YMMMPacketEnchantGradeAck.YMMMPacketResultType.ERROR_INVALED_ITEM_ID;
+            }
+            else if (Enchant == null)
+            {
+                Ack.m_Result = YMMMPacketEnchantGradeAck.YMMMPacketResultType.ERROR_ENCHANT_INFO;
+            }
+            else if (Account.Pay(Enchant.BuyType, Enchant.BuyValue) == false)
+            {
+                Ack.m_Result = Enchant.BuyType == YMStoreBuyType.YMSBT_CASH ? YMMMPacketEnchantGradeAck.YMMMPacketResultType.ERROR_CASH : YMMMPacketEnchantGradeAck.YMMMPacketResultType.ERROR_MONEY;
+            }
+            else
+            {
+                Ack.m_Result = YMMMPacketEnchantGradeAck.YMMMPacketResultType.SUCCESS;
+                Ack.m_SucceedEnchant = _Random.Next(100) < Enchant.EnchantPercent + Item.AddEnchantPercent;
+                if (Ack.m_SucceedEnchant)
+                {
+                    Item.EnchantCount++;
+                    Item.AddEnchantPercent = 0;
+                }
+                else
+                {
+                    Item.AddEnchantPercent += Enchant.FailedAddPercent;
+                }
+            }
+            if (Item != null)
+            {
+                Ack.m_EnchantCount = Item.EnchantCount;
+                Ack.m_AddEnchantPercent = Item.AddEnchantPercent;
+            }
+            Ack.m_Cash = Account.Cash;
+            Ack.m_Money = Account.Money;
+            Ack.m_UserStat = Account.GetStat();
             Connection.Send(Ack);
         }
 

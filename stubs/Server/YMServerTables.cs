@@ -30,6 +30,7 @@ namespace YMStandIn
         public YMComposeTable Compose { get { return Get<YMComposeTable>(YMDataTable.YMDT_COMPOSE); } }
         public YMItemExpTable ItemExp { get { return Get<YMItemExpTable>(YMDataTable.YMDT_ITEM_EXP); } }
         public YMEnchantTable Enchant { get { return Get<YMEnchantTable>(YMDataTable.YMDT_ENCHANT); } }
+        public YMEnchantGradeTable EnchantGrade { get { return Get<YMEnchantGradeTable>(YMDataTable.YMDT_ENCHANT_GRADE); } }
         public YMQuestTable Quests { get { return Get<YMQuestTable>(YMDataTable.YMDT_QUEST); } }
         public YMRewardTable Rewards { get { return Get<YMRewardTable>(YMDataTable.YMDT_REWARD); } }
         public YMRandomBoxTable RandomBoxes { get { return Get<YMRandomBoxTable>(YMDataTable.YMDT_RANDOM_BOX); } }

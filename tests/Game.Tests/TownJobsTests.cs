@@ -313,6 +313,43 @@ public class TownJobsTests
         }
     }
 
+    [Fact]
+    public void EnchantBuildingEnchantsTheDrillTwiceAndRefusesWithoutTheMoney()
+    {
+        using (GameSession Session = new GameSession())
+        {
+            YMAccount Account = StartInTown(Session, a => a.Money = 300);
+            ViewFile.Call("Enchant(Clone):YMPickingObject.OnPicking");
+            YMUIEnchantGradePopup Popup = null;
+            Assert.True(GameBoot.RunUntil(() => (Popup = Object.FindObjectOfType<YMUIEnchantGradePopup>()) != null, 10f), "the building opened no enchant popup");
+            YMUIItemCardObject Card = Popup.GetComponentInChildren<YMUIItemCardObject>();
+            Assert.Equal(YMDataManager.GetInstance().GetItemName(CopperDrill, YMLanguageType.Language), Card.NameLabel.text);
+            Assert.Equal(("100", "100%"), (Popup.UIBuyTypeObject.BuyValueLabel.text, Popup.PercentLabel.text));
+
+            // Steps 1 and 2 cost 100 and 200 and add 10% and 20% to the drill's 10.
+            ViewFile.Call("YMUIEnchantGradePopup.EnchantButtonClick");
+            Assert.True(GameBoot.RunUntil(() => Popup.SucceedObject.activeInHierarchy, 10f), "the first step showed no success");
+            Assert.Equal(("+1", "200"), (Card.EnchantLabel.text, Popup.UIBuyTypeObject.BuyValueLabel.text));
+            ViewFile.Call("YMUIEnchantGradePopup.EnchantButtonClick");
+            Assert.True(GameBoot.RunUntil(() => Card.EnchantLabel.text == "+2" && Popup.SucceedObject.activeInHierarchy, 10f), "the second step showed no success");
+            Assert.Contains(" 12", Card.AbilityLabel.text);
+            lock (Session.Host.Accounts)
+            {
+                Assert.Equal(2, Account.GetItem(Account.EquipItems[0]).EnchantCount);
+                Assert.Equal(0, Account.Money);
+            }
+
+            // The O2 tank's first step: no money left.
+            ViewFile.Call("YMUIEnchantGradePopup.SelectEquipClick", "1");
+            ViewFile.Call("YMUIEnchantGradePopup.EnchantButtonClick");
+            AssertMiniMessage(9019, "금액이 부족합니다.");
+            ViewFile.Call("YMUIEnchantGradePopup.ClosePopup");
+
+            YMUICharacterInfoPopup Info = OpenMenuPopup<YMUICharacterInfoPopup>("MenuCharacterClick");
+            Assert.True(GameBoot.RunUntil(() => Info.CharacterInfoObject.StrongValueLabel.text.Contains("] + 12[-]"), 5f), "the stats do not show the enchanted drill");
+        }
+    }
+
     #region Helpers
     /// <summary>
     /// A tutorial-cleared account, set up as the job needs, logged in to the town with the tips
