@@ -407,10 +407,9 @@ public class YMLoginNetworkConnect : MonoBehaviour
         }
 
         YMPacket.YMLSPacketSelectServerAck SelectServerAck = PacketBase as YMPacket.YMLSPacketSelectServerAck;
-        // SetFailed is not called on this path, so IsConnecting stays true and the connection
-        // stays open.
         if (SelectServerAck.m_Result != YMPacket.YMLSPacketSelectServerAck.YMLSPacketResultType.SUCCESS)
         {
+            SetFailed();
             SelectServerError(SelectServerAck.m_Result);
 
             return;

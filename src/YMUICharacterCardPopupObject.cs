@@ -273,10 +273,6 @@ public class YMUICharacterCardPopupObject : MonoBehaviour
     }
 
     
-    /// <summary>
-    /// Selecting the already selected character still shows the waiting overlay but sends nothing,
-    /// so no ack arrives to hide it.
-    /// </summary>
     public void ChangeCharacterClick()
     {
         if (_PacketCharacterInfo == null)
@@ -285,13 +281,11 @@ public class YMUICharacterCardPopupObject : MonoBehaviour
         if (_PacketCharacterInfo.CharacterSN <= 0)
             return;
 
-        YMWaitingManager.GetInstance().VisibleWaitingObject(true);
-
-        
-
         long SelectCharacterSN = YMUserDataManager.GetInstance().UserInfo.SelectCharacterSN;
         if (SelectCharacterSN != _PacketCharacterInfo.CharacterSN)
         {
+            YMWaitingManager.GetInstance().VisibleWaitingObject(true);
+
             YMMMPacketChangeCharacterReq Req = new YMMMPacketChangeCharacterReq();
             Req.m_ChangeCharacterSN = _PacketCharacterInfo.CharacterSN;
         

@@ -242,6 +242,17 @@ public class YMUIControlItemButton : MonoBehaviour
 		{
 			_EffectType = YMEffectType.YMET_DYNAMITE;
 		}
+
+		// The tutorial button uses the table's first use item of its slot type.
+		YMItemTable ItemTable = YMDataManager.GetInstance().GetData(YMDataTable.YMDT_ITEM) as YMItemTable;
+		foreach(YMItemTable.ItemTableData ItemData in ItemTable.TableData.Values)
+		{
+			if(ItemData.ItemType == YMItemType.YMIT_USE_ITEM && ItemData.EquipType == EquipType)
+			{
+				TestItemID = ItemData.ItemID;
+				break;
+			}
+		}
 	}
 
 	void UpdateBagItem()

@@ -441,6 +441,7 @@ public class YMUISpaceshipStageObject : MonoBehaviour
 		// NextMapIndex must be set before the change-map schedule reads it. The cooldown starts
 		// only after a successful exit.
 		YMRoomManager.GetInstance().NextMapIndex = _MapTableData.MapID;
+		YMUserDataManager.GetInstance().IsRespawnEndPoint = false;
 		YMMMTimeOut.AddScheduleChageMap();
 
         System.DateTime newDate = System.DateTime.Now;

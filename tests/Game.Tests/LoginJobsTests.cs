@@ -205,7 +205,7 @@ public class LoginJobsTests
             Assert.True(GameBoot.RunUntil(() => YMSceneManager.GetInstance().GetCurrentSceneID() == YMScenes.YMS_EXIT, 5f), "OK did not exit");
 
             // A lobby server above the account's level: the selection is refused with the game's
-            // message and the lobby server is not joined.
+            // message and the lobby server is not joined; once the limit is gone, Start gets in.
             Session.Host.MaintenanceMessage = null;
             Session.Host.MinLevelLimit = 5;
             string DeviceID = "test-device-" + Guid.NewGuid().ToString("N");
@@ -215,6 +215,10 @@ public class LoginJobsTests
             AssertMessageBox(YMDataManager.GetInstance().GetString(54, ""));
             Assert.False(MonoSingleton<YMLoginServer>.Instance.LoginSucceed);
             Assert.False(MonoSingleton<YMMMServer>.Instance.IsConnected());
+            ViewFile.Call("YMUIMessageBox.OkButtonClick");
+            Session.Host.MinLevelLimit = 0;
+            ViewFile.Call("YMUILoginScene.LoginButtonClick");
+            Assert.True(GameBoot.RunUntil(() => MonoSingleton<YMMMServer>.Instance.IsConnected(), 20f), "Start did not connect again");
         }
     }
 

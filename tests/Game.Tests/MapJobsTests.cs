@@ -116,7 +116,7 @@ public class MapJobsTests
     }
 
     [Fact]
-    public void SpaceshipNeedsThePreviousBossAndWaitsTenSecondsBetweenMoves()
+    public void SpaceshipNeedsThePreviousBossWaitsTenSecondsBetweenMovesAndLandsAtTheStart()
     {
         using (GameSession Session = new GameSession())
         {
@@ -151,6 +151,12 @@ public class MapJobsTests
             string Wait = Text(4963, "");
             AssertShown(Wait.Substring(Wait.IndexOf("}") + 1));
             Assert.Equal(100, YMMapManager.GetInstance().CurrentMapIndex);
+
+            // Ten seconds on, the boss cave: the player lands at its start, not at its end.
+            GameBoot.RunUntil(() => false, 10f);
+            ViewFile.Call("SpaceshipStage(Clone)#3:YMUISpaceshipStageObject.ChangeMapClick");
+            Session.WaitInGame(2);
+            Assert.True(GameBoot.RunUntil(() => YMObjectManager.GetInstance().GetLocalPlayer().GetCurrentPoint() == YMMapManager.GetInstance().GetStartPosition(), 3f), "the boss cave was not entered at its start");
         }
     }
 

@@ -142,6 +142,10 @@ public class ShopJobsTests
             ViewFile.Call("CharacterCard(Clone)#2:YMUICharacterCardPopupObject.ChangeCharacterClick");
             Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().UserInfo.SelectCharacterSN == NanaSN, 10f), "Nana was not chosen");
             Assert.Equal(NanaSN, OnServer(Session, () => Account.SelectCharacterSN));
+            // Nana again: she is in use, so nothing is sent and the waiting overlay stays hidden.
+            ViewFile.Call("CharacterCard(Clone)#2:YMUICharacterCardPopupObject.ChangeCharacterClick");
+            ViewFile.Frame();
+            Assert.Null(UnityEngine.Object.FindObjectOfType<YMUIWaiting>());
 
             // Enchant: no material picked yet, then Toto's 350 exp move to Nana for 2 money each.
             ViewFile.Call("CharacterCard(Clone)#2:YMUICharacterCardPopupObject.EnchantItemClick");
