@@ -56,6 +56,7 @@ namespace YMStandIn
             On<YMMMPacketStartGame>(StartGame);
             On<YMMMPacketExitRoom>(ExitRoom);
             On<YMMMPacketSaveMapReq>(SaveMapReq);
+            On<YMMMResurrectionReq>(ResurrectionReq);
             On<YMMMPacketClearTutorial>((Connection, Req) => Connection.Account.IsClearTutorial = true);
             On<YMMMPacketPing>((Connection, Req) => { });
             On<YMMMPacketExitClient>((Connection, Req) => { });
@@ -590,6 +591,40 @@ namespace YMStandIn
             }
             Counter.TypeCount += Count;
             return Counter;
+        }
+
+        /// <summary>
+        /// The game-over popup's resurrection (YMUIGameOverPopup). A paid one takes the resurrection
+        /// item's store price; a penalty one takes YMPacketDefine.YM_RESURRECTION_PENALTY of the money,
+        /// or all of it when there is less.
+        /// </summary>
+        private void ResurrectionReq(YMConnection Connection, YMMMResurrectionReq Req)
+        {
+            YMAccount Account = Connection.Account;
+            YMMMResurrectionAck Ack = new YMMMResurrectionAck();
+            YMItemTable.ItemTableData ItemData = Account.GetItemData(Req.m_BuyItemID);
+            if (Req.m_IsPenalty)
+            {
+                Account.Money -= Math.Min(Account.Money, YMPacketDefine.YM_RESURRECTION_PENALTY);
+                Ack.m_Result = YMMMResurrectionAck.YMMMPacketResultType.SUCCESS;
+            }
+            else if (ItemData == null || ItemData.ItemType != YMItemType.YMIT_RESURRECTION)
+            {
+                Ack.m_Result = YMMMResurrectionAck.YMMMPacketResultType.ERROR_ITEM;
+            }
+            else if (Account.Pay((YMStoreBuyType)ItemData.StoreBuyType, ItemData.StoreBuyValue))
+            {
+                Ack.m_Result = YMMMResurrectionAck.YMMMPacketResultType.SUCCESS;
+            }
+            else
+            {
+                Ack.m_Result = YMMMResurrectionAck.YMMMPacketResultType.NONE;
+            }
+            Ack.m_Score = Account.Score;
+            Ack.m_Cash = Account.Cash;
+            Ack.m_Money = Account.Money;
+            Ack.m_WeekScore = Account.WeekScore;
+            Connection.Send(Ack);
         }
         #endregion
 

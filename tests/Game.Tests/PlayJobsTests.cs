@@ -140,20 +140,20 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void RunningOutOfO2KillsThePlayerSavesAndShowsTheGameOverPopup()
+    public void RunningOutOfO2ShowsTheGameOverPopupWhoseResurrectionsBringThePlayerBack()
     {
         using (GameSession Session = new GameSession())
         {
             // Without armour every second below the surface costs 15% more of the tank.
             YMAccount Account = StartInTown(Session, A => A.EquipItems[(int)YMUserEquipType.YMUET_ITEM2] = 0);
             YMLocalPlayerObject Player = YMObjectManager.GetInstance().GetLocalPlayer();
+            Shared.YMUserInfo UserInfo = YMUserDataManager.GetInstance().UserInfo;
             WalkTo(6);
             Input.SetKey(KeyCode.DownArrow, true);
             Assert.True(GameBoot.RunUntil(() => Player.GetCurrentPoint().y == 12, 5f));
             Input.SetKey(KeyCode.DownArrow, false);
             Assert.True(GameBoot.RunUntil(() => Player.IsDie(), 15f), "the player did not run out of O2");
             Assert.Equal(0f, Player.GetPlayerInfo().O2);
-            Assert.True(YMUserDataManager.GetInstance().PlayerRespawnTime > DateTime.Now);
 
             // The map is saved first (the stone dug, the death counted), then the popup shows.
             Assert.True(GameBoot.RunUntil(() => IsGameOverShown(), 5f), "no game-over popup");
@@ -161,6 +161,38 @@ public class PlayJobsTests
             {
                 Assert.Equal(1, Account.FindItem(901).ItemCount);
                 Assert.Contains(Account.Counters, c => c.CounterType == (byte)YMCounterType.YMCT_DIE && c.TypeCount == 1);
+            }
+
+            // The penalty one waits for the respawn time, five minutes on; the resurrection item,
+            // at its cash price, brings the player back where he died.
+            int Price = (YMDataManager.GetInstance().GetData(Shared.YMDataTable.YMDT_ITEM) as YMItemTable).TableData[2006].StoreBuyValue;
+            ViewFile.Call("YMUIGameOverPopup.PenaltyResurrectionClick");
+            ViewFile.Call("YMUIGameOverPopup.BuyResurrectionClick");
+            Assert.True(GameBoot.RunUntil(() => !Player.IsDie(), 5f), "the paid resurrection did not bring the player back");
+            Assert.True(Player.GetPlayerInfo().O2 > 0 && Player.GetCurrentPoint().y == 12);
+            Assert.Equal(YMAccount.StartCash - Price, UserInfo.Cash);
+            lock (Session.Host.Accounts)
+            {
+                Assert.Equal(YMAccount.StartCash - Price, Account.Cash);
+            }
+
+            // Dead again: the cash left is too little for another.
+            Assert.True(GameBoot.RunUntil(() => Player.IsDie() && IsGameOverShown(), 15f), "no second game-over popup");
+            ViewFile.Call("YMUIGameOverPopup.BuyResurrectionClick");
+            AssertShown(YMDataManager.GetInstance().GetString(9019, "", YMLanguageType.Language));
+            Assert.Equal(YMAccount.StartCash - Price, UserInfo.Cash);
+
+            // Once the respawn time has come (set back here in place of the wait), the penalty one
+            // takes its money and starts the player over at the start.
+            int Money = UserInfo.Money;
+            YMUserDataManager.GetInstance().PlayerRespawnTime = DateTime.Now;
+            ViewFile.Call("YMUIGameOverPopup.PenaltyResurrectionClick");
+            Assert.True(GameBoot.RunUntil(() => !Player.IsDie(), 5f), "the penalty resurrection did not bring the player back");
+            Assert.Equal(YMMapManager.GetInstance().GetStartPosition(), Player.GetCurrentPoint());
+            Assert.Equal(Money - YMPacketDefine.YM_RESURRECTION_PENALTY, UserInfo.Money);
+            lock (Session.Host.Accounts)
+            {
+                Assert.Equal(UserInfo.Money, Account.Money);
             }
         }
     }
