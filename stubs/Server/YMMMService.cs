@@ -253,10 +253,22 @@ namespace YMStandIn
             Connection.Send(Ack);
         }
 
+        /// <summary>
+        /// The quest records, one a chain as the client reads them: a record whose chain's next quest
+        /// has one too is left out.
+        /// </summary>
         private void UserReceivedQuestListReq(YMConnection Connection, YMMMPacketUserReceivedQuestListReq Req)
         {
             YMMMPacketReceivedQuestList Ack = new YMMMPacketReceivedQuestList();
-            Ack.m_UserQuestReceivedInfo = new List<YMPacketUserQuestReceivedInfo>(Connection.Account.Quests.Values);
+            Ack.m_UserQuestReceivedInfo = new List<YMPacketUserQuestReceivedInfo>();
+            foreach (YMPacketUserQuestReceivedInfo Received in Connection.Account.Quests.Values)
+            {
+                YMQuestTable.YMQuestTableData Quest;
+                if (Tables.Quests.TableData.TryGetValue(Received.QuestID, out Quest) == false || Connection.Account.Quests.ContainsKey(Quest.QuestLinkID) == false)
+                {
+                    Ack.m_UserQuestReceivedInfo.Add(Received);
+                }
+            }
             Connection.Send(Ack);
         }
 
@@ -477,8 +489,8 @@ namespace YMStandIn
         /// <summary>
         /// The quests the saved counters advance: each current quest (its chain's quest before it
         /// rewarded) counts the tiles broken, or the monsters (of its Value0, 0 any) killed, up to its
-        /// Value1; there it is complete. The changes are pushed; an achievement's reward comes as a
-        /// pushed mail.
+        /// Value1; there it is complete. The changes are pushed, a chain's next quest in place of the
+        /// earlier one's record; an achievement's reward comes as a pushed mail.
         /// </summary>
         private void AdvanceQuests(YMConnection Connection, List<YMPacketCounterInfo> CounterInfos)
         {
@@ -512,11 +524,19 @@ namespace YMStandIn
                     continue;
                 }
 
+                int UpdateQuestID = Quest.QuestID;
                 if (Received == null)
                 {
                     Received = new YMPacketUserQuestReceivedInfo();
                     Received.QuestID = Quest.QuestID;
                     Account.Quests.Add(Quest.QuestID, Received);
+                    foreach (YMQuestTable.YMQuestTableData Earlier in Tables.Quests.TableData.Values)
+                    {
+                        if (Earlier.QuestLinkID == Quest.QuestID && Account.Quests.ContainsKey(Earlier.QuestID))
+                        {
+                            UpdateQuestID = Earlier.QuestID;
+                        }
+                    }
                 }
                 Received.value0 = Math.Min(Quest.Value1, Received.value0 + Count);
                 Received.IsComplate = Received.value0 >= Quest.Value1;
@@ -537,7 +557,7 @@ namespace YMStandIn
                 }
 
                 YMPacketUpdaqteUserQuestInfo Info = new YMPacketUpdaqteUserQuestInfo();
-                Info.UpdateQuestID = Quest.QuestID;
+                Info.UpdateQuestID = UpdateQuestID;
                 Info.UserQuestReceivedInfo = Received;
                 Update.m_UpdateUserQuestInfos.Add(Info);
             }

@@ -142,6 +142,7 @@ public class MapJobsTests
             Assert.True(GameBoot.RunUntil(() => !Player.IsMoving(), 3f));
             Tap(KeyCode.LeftArrow);
             Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUIPortalMessage>() != null, 3f), "no way back to the town");
+            Assert.Equal(Text(1900, "포탈을 사용하시겠습니까?\n클릭시 사용"), UnityEngine.Object.FindObjectOfType<YMUIPortalMessage>().MessageLabel.text);
             ViewFile.Call("PortalMessage(Clone):YMUIPortalMessage.UsePortalClick");
             Session.WaitInGame(100);
             CloseTips();

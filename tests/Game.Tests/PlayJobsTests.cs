@@ -78,15 +78,32 @@ public class PlayJobsTests
     {
         using (GameSession Session = new GameSession())
         {
-            long Bomb = 0, Dynamite = 0, Potion = 0, Portal = 0, Teleport = 0;
+            long Bomb = 0, Dynamite = 0, Potion = 0;
             StartInTown(Session, A =>
             {
                 A.EquipItems[(int)YMUserEquipType.YMUET_ITEM3] = Bomb = A.Give(2002, 2).ItemUniqueID;
                 A.EquipItems[(int)YMUserEquipType.YMUET_ITEM4] = Dynamite = A.Give(2003, 2).ItemUniqueID;
                 A.EquipItems[(int)YMUserEquipType.YMUET_ITEM5] = Potion = A.Give(2001, 2).ItemUniqueID;
-                Portal = A.Give(2004, 1).ItemUniqueID;
-                Teleport = A.Give(2005, 1).ItemUniqueID;
             });
+
+            // The portal and the teleport are bought in the character menu's other items.
+            ViewFile.Call("YMUIMenu.MenuClick");
+            Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUIMenu>().IsOpen, 10f), "the menu did not open");
+            ViewFile.Call("YMUIMenu.MenuCharacterClick");
+            Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUICharacterInfoPopup>() != null, 5f), "no character info");
+            ViewFile.Call("ETCItemButton:UIButton.OnClick");
+            Assert.True(GameBoot.RunUntil(() => GameObject.Find("EtcCardItem(Clone)") != null, 5f), "no other items offered");
+            ViewFile.Call("EtcCardItem(Clone)#1:YMUIItemItemCardObject.BuyItemClick");
+            Assert.True(GameBoot.RunUntil(() => YMBagManager.GetInstance().GetSameItem(2004) != null || YMBagManager.GetInstance().GetSameItem(2005) != null, 5f), "nothing was bought");
+            ViewFile.Call("EtcCardItem(Clone)#2:YMUIItemItemCardObject.BuyItemClick");
+            Assert.True(GameBoot.RunUntil(() => YMBagManager.GetInstance().GetSameItem(2004) != null && YMBagManager.GetInstance().GetSameItem(2005) != null, 5f), "the portal and the teleport were not both bought");
+            long Portal = YMBagManager.GetInstance().GetSameItem(2004).ItemUniqueID;
+            long Teleport = YMBagManager.GetInstance().GetSameItem(2005).ItemUniqueID;
+            ViewFile.Call("YMUIItemPopup.ClosePopup");
+            ViewFile.Call("YMUICharacterInfoPopup.ClosePopup");
+            ViewFile.Call("YMUIMenu.MenuCloseClick");
+            Assert.True(GameBoot.RunUntil(() => !YMUIPopupManager.GetInstance().GetIsShowPopup(), 5f), "a popup stayed up");
+
             YMLocalPlayerObject Player = YMObjectManager.GetInstance().GetLocalPlayer();
             YMCharacterEffectManager Effects = Player.GetCharacterEffectManager();
             WalkTo(3);

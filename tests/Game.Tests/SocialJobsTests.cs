@@ -78,11 +78,28 @@ public class SocialJobsTests
             Tiles = QuestRow(Popup.QuestParentObject);
             Assert.True(GameBoot.RunUntil(() => Tiles.NameTextLabel.text == "[Lv. 1] Break tiles (10 / 10)" && Tiles.UIButtonObject.Button.isEnabled, 5f), "the quest update was not shown");
             Tiles.GetItemClick();
-            Assert.True(GameBoot.RunUntil(() => QuestRow(Popup.QuestParentObject) == null, 5f), "the rewarded quest stayed in the list");
+            Assert.True(GameBoot.RunUntil(() => Tiles.NameTextLabel.text == "[Lv. 2] Break tiles (0 / 10)", 5f), "the chain's next quest was not listed");
             Assert.Equal(YMAccount.StartMoney + 100, (int)YMUserDataManager.GetInstance().UserInfo.Money);
             Assert.Equal(10, (int)YMUserDataManager.GetInstance().UserInfo.EXP);
+            Assert.Equal(2, (int)YMUserDataManager.GetInstance().UserInfo.Level);
             Assert.Equal(YMAccount.StartMoney + 100, OnServer(Session, () => Account.Money));
             Assert.True(OnServer(Session, () => Account.Quests[1].IsReceivedItem));
+            Close(Popup);
+
+            // Each next quest of the chain, ten tiles more, gives the exp of the next level, up to 8;
+            // there the chain ends.
+            for (int Level = 3; Level <= 8; ++Level)
+            {
+                BreakTiles(10);
+                Popup = OpenFromMenu<YMUIQuestPopup>("MenuMissionClick");
+                Tiles = QuestRow(Popup.QuestParentObject);
+                Assert.True(GameBoot.RunUntil(() => Tiles.UIButtonObject.Button.isEnabled, 5f), "quest of level " + (Level - 1) + " was not completed");
+                Tiles.GetItemClick();
+                Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().UserInfo.Level == Level, 5f), "no level " + Level);
+                Close(Popup);
+            }
+            Assert.Null(QuestRow(OpenFromMenu<YMUIQuestPopup>("MenuMissionClick").QuestParentObject));
+            Assert.Equal(8, OnServer(Session, () => (int)Account.Level));
         }
     }
 
@@ -203,7 +220,7 @@ public class SocialJobsTests
         using (GameSession Session = new GameSession())
         {
             // Level 7, ten exp short of 8: chat is refused until the quest reward's exp.
-            YMAccount Account = StartInTown(Session, 7, 2790);
+            YMAccount Account = StartInTown(Session, 7, 270);
             YMUIChat Chat = Object.FindObjectOfType<YMUIChat>();
             ViewFile.Call("YMUIChat.ActiveClick");
             Say("hello");
@@ -297,7 +314,7 @@ public class SocialJobsTests
     {
         using (GameSession Session = new GameSession())
         {
-            StartInTown(Session, 8, 2800);
+            StartInTown(Session, 8, 280);
             YMUIOptionPopup Options = OpenFromMenu<YMUIOptionPopup>("MenuOptionClick");
             Assert.True(Options.BGMToggleON.value && Options.ChatToggleON.value && Options.RightControllerToggleOFF.value);
             // Not signed in to Google or Facebook: no logout is offered.
