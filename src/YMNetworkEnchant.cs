@@ -26,8 +26,9 @@ public class YMNetworkEnchant
         YMUserDataManager.GetInstance().UserInfo.Cash = MMPacketEnchantItemAck.m_Cash;
         YMUserDataManager.GetInstance().UserInfo.Money = MMPacketEnchantItemAck.m_Money;
         // Removal comes before the add so that a change ID equal to the old one still leaves
-        // exactly one entry in the bag.
-        YMBagManager.GetInstance().RemoveBagItem(MMPacketEnchantItemAck.m_ItemUniqueID);
+        // exactly one entry in the bag. The changed item replaces the old one, so an IsNoDelete
+        // item (an excavator, a coin storage) goes too.
+        YMBagManager.GetInstance().RemoveBagItem(MMPacketEnchantItemAck.m_ItemUniqueID, true, false);
         YMBagManager.GetInstance().AddBagItem(MMPacketEnchantItemAck.m_ChangeItemUniqueID, MMPacketEnchantItemAck.m_ChangeItemID, MMPacketEnchantItemAck.m_ItemCount, 0, 0, 0, MMPacketEnchantItemAck.m_RechargeStartTime, 0);
         // The bag view is refreshed only after both the remove and the add, so it never shows the
         // half-done state.

@@ -2086,9 +2086,11 @@ namespace YMStandIn
                 foreach (YMPacketClickMonsterInfo Click in Req.m_ClickInfos ?? new List<YMPacketClickMonsterInfo>())
                 {
                     YMMonsterTable.MonsterTableData MonsterData;
-                    if (Account.Monsters.ContainsKey(Click.m_MonsterID) && Tables.Monsters.TableData.TryGetValue(Click.m_MonsterID, out MonsterData))
+                    YMPacketMonsterInfo Monster;
+                    if (Account.Monsters.TryGetValue(Click.m_MonsterID, out Monster) && Tables.Monsters.TableData.TryGetValue(Click.m_MonsterID, out MonsterData))
                     {
-                        Coins += MonsterData.ClickDefaultGold * Click.m_ClickCount;
+                        // Each tap pays as the client counts it, for the captured count.
+                        Coins += (MonsterData.ClickDefaultGold + MonsterData.ClickAddGold * (Monster.MonsterCount - 1)) * Click.m_ClickCount;
                         Clicks += Click.m_ClickCount;
                     }
                 }

@@ -297,6 +297,11 @@ public class ShopJobsTests
             Assert.Equal(2, OnServer(Session, () => CountOnServer(Account, CopperPiece)));
             ViewFile.Call("YMUIExcavatorPopup.ClosePopup");
 
+            // Collected to 0, it is still installed.
+            ViewFile.Call("Excavator(Clone):YMPickingObject.OnPicking");
+            Assert.Equal("Level: 2", WaitFor<YMUIExcavatorPopup>().SelectLevelLabel.text);
+            ViewFile.Call("YMUIExcavatorPopup.ClosePopup");
+
             ViewFile.Call("Enchant(Clone):YMPickingObject.OnPicking");
             WaitFor<YMUIEnchantGradePopup>();
         }
@@ -307,39 +312,55 @@ public class ShopJobsTests
     {
         using (GameSession Session = new GameSession())
         {
+            // The boss cave's boss was beaten once (it opens its boss boxes).
             YMAccount Account = StartInTown(Session, a =>
             {
-                a.Monsters[1] = new YMPacketMonsterInfo { MonsterID = 1, MonsterCount = 3 };
+                a.FindItem(YMAccount.StaminaItemID).ItemCount = 400;
+                a.Counters.Add(new YMPacketCounterInfo { CounterType = (byte)YMCounterType.YMCT_MONSTER, TypeID = 2, TypeCount = 1 });
                 a.Items.Values.Single(i => i.ItemID == 800).RechargeStartTime -= 600;
             });
+
+            // Two boss boxes capture two Mole Kings; each ack passes the storage's count 0 to the bag.
+            ViewFile.Call("Spaceship(Clone):YMPickingObject.OnPicking");
+            WaitFor<YMUISpaceshipPopup>();
+            for (int i = 1; i <= 2; ++i)
+            {
+                ViewFile.Call("SpaceshipStage(Clone)#3:YMUISpaceshipStageObject.BuyBossBoxClick");
+                ViewFile.Call("YMUIMessageBox.OkButtonClick");
+                Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().MonsterList.ContainsKey(2) && YMUserDataManager.GetInstance().MonsterList[2].MonsterCount == i, 10f), "no boss box bought");
+            }
+            ViewFile.Call("YMUISpaceshipPopup.ClosePopup");
+
             ViewFile.Call("Statue(Clone):YMPickingObject.OnPicking");
             YMUIMonsterPopup Popup = WaitFor<YMUIMonsterPopup>();
             Assert.Equal("Level: 1", Popup.SelectLevelLabel.text);
-            Assert.Contains("\"Mole\"", ViewFile.Show());
+            Assert.Contains("\"Mole King\"", ViewFile.Show());
 
-            // A click's coin must be collected before a monster can go.
+            // A tap of two Mole Kings shows 2 coins (the full storage 1000 beside it), and the collect
+            // credits what was shown. A click's coin must be collected before a monster can go.
             ViewFile.Call("MonsterSlot(Clone)#1:YMUIMonsterSlotObject.MonsterClick");
+            Assert.True(GameBoot.RunUntil(() => Popup.CurrentCoinLabel.text == "1,002.00[00F716](+2.00)[-]", 3f), Popup.CurrentCoinLabel.text);
             ViewFile.Call("MonsterSlot(Clone)#1:YMUIMonsterSlotObject.SellMonsterClick");
             WaitShown("클릭으로 획득한 코인이 있습니다.\\n내 보내기 전에 먼저 코인을 회수 하세요");
             ViewFile.Call("YMUIMonsterPopup.GetCoinClick");
-            Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().UserInfo.Money == 4001, 10f), "the gold was not collected");
-            Assert.Equal((4001, 1), OnServer(Session, () => (Account.Money, (int)Account.MonsterClickCount)));
+            Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().UserInfo.Money == 4002, 10f), "the gold was not collected");
+            Assert.Equal((4002, 1), OnServer(Session, () => (Account.Money, (int)Account.MonsterClickCount)));
 
             ViewFile.Call("MonsterSlot(Clone)#2:YMUIMonsterSlotObject.BuyMonsterSlotClick");
             ViewFile.Call("YMUIMessageBox.OkButtonClick");
             Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().UserInfo.MonsterSlotSize == 2, 10f), "no slot was bought");
-            Assert.Equal((2, 90), OnServer(Session, () => ((int)Account.MonsterSlotSize, Account.Cash)));
+            Assert.Equal((2, 50), OnServer(Session, () => ((int)Account.MonsterSlotSize, Account.Cash)));
 
             ViewFile.Call("MonsterSlot(Clone)#1:YMUIMonsterSlotObject.SellMonsterClick");
             WaitFor<YMUISelectPopup>();
             ViewFile.Call("YMUISelectPopup.PlusCountClick");
             ViewFile.Call("YMUISelectPopup.OKClick");
-            Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().MonsterList[1].MonsterCount == 2, 10f), "the monster did not go");
-            Assert.Equal((2, 10), OnServer(Session, () => ((int)Account.Monsters[1].MonsterCount, Account.Items.Values.Single(i => i.ItemID == 800).ItemCount)));
+            Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().MonsterList[2].MonsterCount == 1, 10f), "the monster did not go");
+            Assert.Equal((1, 10), OnServer(Session, () => ((int)Account.Monsters[2].MonsterCount, Account.Items.Values.Single(i => i.ItemID == 800).ItemCount)));
 
             ViewFile.Call("YMUIMonsterPopup.EnchantButtonClick");
             Assert.True(GameBoot.RunUntil(() => Popup.SelectLevelLabel.text == "Level: 2", 10f), "the storage was not enchanted");
-            Assert.Equal((3001, 801), OnServer(Session, () => (Account.Money, Account.Items.Values.Single(i => i.ItemID == 801).ItemID)));
+            Assert.Equal((3002, 801), OnServer(Session, () => (Account.Money, Account.Items.Values.Single(i => i.ItemID == 801).ItemID)));
         }
     }
 
