@@ -380,9 +380,8 @@ public class YMTutorialScene01 : YMTutorialSceneBase {
 			if(_UITutorialMission)
 			{
 				string Text = YMDataManager.GetInstance().GetString(8151, "돌 획득하기 ({0}/{1})", YMLanguageType.Language); 
-				// The arguments are passed as target, then current count, so with 3 stones picked
-				// the text reads "(10/3)" if the format string keeps this order.
-				_UITutorialMission.SetMissionText(0, string.Format(Text, TargetItemCount, ItemCount));
+				// The count comes first, then the target, as in tutorial 2: "(3/10)" with 3 stones picked.
+				_UITutorialMission.SetMissionText(0, string.Format(Text, ItemCount, TargetItemCount));
 			}
 
 			yield return null;

@@ -184,7 +184,10 @@ public class ShopJobsTests
             YMUIItemListPopup List = WaitFor<YMUIItemListPopup>();
             Assert.Equal("Random Box", List.TitleLabel.text);
             GameBoot.RunUntil(() => false, 0.2f);
-            Assert.Contains("\"Copper Piece(2)\"", ViewFile.Show());
+            string Contents = ViewFile.Show();
+            Assert.Contains("\"Nana Piece(5)\"", Contents);
+            Assert.Contains(" 70.000%\"", Contents);
+            Assert.Contains(" 30.000%\"", Contents);
             ViewFile.Call("YMUIItemListPopup.BuyItemClick");
             ViewFile.Call("YMUIMessageBox.OkButtonClick");
             Assert.True(GameBoot.RunUntil(() => YMBagManager.GetInstance().GetSameItem(3001) != null, 10f), "the box did not come");

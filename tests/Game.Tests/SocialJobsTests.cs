@@ -339,7 +339,13 @@ public class SocialJobsTests
 
             // The tooltip and the terms texts.
             ViewFile.Call("YMUIOptionPopup.ShowTooltipClick");
-            Close(WaitFor<YMUITooltipPopup>());
+            YMUITooltipPopup Tips = WaitFor<YMUITooltipPopup>();
+            string Page = Tips.PageLabel.text;
+            ViewFile.Call("NextButton:UIButton.OnClick");
+            Assert.NotEqual(Page, Tips.PageLabel.text);
+            ViewFile.Call("PrevButton:UIButton.OnClick");
+            Assert.Equal(Page, Tips.PageLabel.text);
+            Close(Tips);
             ViewFile.Call("YMUIOptionPopup.ShowUserClick");
             YMUITermsOfUseMessagePopup Terms = WaitFor<YMUITermsOfUseMessagePopup>();
             Assert.Equal("User terms", Terms.MessageLabel.text);

@@ -143,10 +143,11 @@ public class TownJobsTests
             lock (Session.Host.Accounts)
             {
                 Assert.Equal(1, Account.FindItem(RandomBox).ItemCount);
-                YMPacket.YMPacketUserItemInfo Gained = Account.Items.Values.Single(i => new[] { 2001, 2002, 953 }.Contains(i.ItemID));
+                YMPacket.YMPacketUserItemInfo Gained = Account.Items.Values.Single(i => new[] { 2001, 2002, 651 }.Contains(i.ItemID));
                 Assert.Contains(YMDataManager.GetInstance().GetItemName(Gained.ItemID, YMLanguageType.Language), Got.MessageLable.text);
                 Assert.Equal(Gained.ItemCount, (int)YMBagManager.GetInstance().GetBagItem(Gained.ItemUniqueID).ItemCount);
             }
+            Assert.True(GameBoot.RunUntil(() => Object.FindObjectOfType<YMUIMiniMessageBoxItem>() == null, 3f), "the gained item box stayed");
         }
     }
 
