@@ -391,6 +391,13 @@ namespace YMStandIn
         {
             YMAccount Account = Connection.Account;
             Account.RoomIndex = 0;
+            // Tutorial 1 goes on to tutorial 2 in the same room (a local map change), so leaving a
+            // tutorial's room, at tutorial 2's end or its skip, is where the tutorial ends.
+            YMMapTable.MapTableData Map;
+            if (Tables.Maps.TableData.TryGetValue(Account.MapIndex, out Map) && Map.IsTutorial)
+            {
+                Account.IsClearTutorial = true;
+            }
 
             YMMMPacketExitUserRoom Ack = new YMMMPacketExitUserRoom();
             Ack.m_USN = Account.USN;

@@ -162,7 +162,7 @@ public class MapJobsTests
     }
 
     [Fact]
-    public void TutorialOneTeachesTheControlsSellingAndBuyingThenTutorialTwoCanBeSkipped()
+    public void TutorialOneTeachesTheControlsSellingAndBuyingThenTutorialTwoCanBeSkippedForGood()
     {
         using (GameSession Session = new GameSession())
         {
@@ -215,10 +215,13 @@ public class MapJobsTests
                 Assert.False(Account.IsClearTutorial);
             }
 
-            // The skip building leaves tutorial two for the town.
+            // The skip building leaves tutorial two for the town, and the next login goes there too.
             ViewFile.Call("TutorialSkip(Clone):YMPickingObject.OnPicking");
             AssertShown(Text(9005, ""));
             ViewFile.Call("YMUIMessageBox.OkButtonClick");
+            Session.WaitInGame(100);
+            Session.Boot(Account.LoginID);
+            Session.Login();
             Session.WaitInGame(100);
         }
     }
