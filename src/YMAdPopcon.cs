@@ -125,7 +125,7 @@ public class YMAdPopcon : YMAdBase
 		IsOpen = false;
 		YMDebug.Log(YMLogType.Ad, "OnClosedOfferwallPage Reward Count: "+_RewardCash.Count);
 		if(_RewardCash.Count > 0){ 
-			StartCoroutine( RewardPopup( _RewardCash));
+			StartCoroutine( RewardPopup( _RewardCash.GetRange(0, _RewardCash.Count)));
 			_RewardCash.Clear();
 		}
 	}
