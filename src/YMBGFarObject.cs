@@ -63,9 +63,11 @@ public class YMBGFarObject : MonoBehaviour
         }
 
         Vector3 NewPos = transform.position;
-        // With player x 10, offset x 2 and MoveOffsetX 0.7, the layer is placed at (10 + 2) * 0.7
-        // = 8.4.
-        NewPos.x = (_LocalPlayer.gameObject.transform.position.x + _OffsetPos.x) * MoveOffsetX;
+        // With player x moving from 10 to 12 and MoveOffsetX 0.7, the layer moves by (12 - 10) * 0.7
+        // = 1.4.
+        float CurPlayerX = _LocalPlayer.gameObject.transform.position.x;
+        NewPos.x += (CurPlayerX - _LastPlayserPosX) * MoveOffsetX;
+        _LastPlayserPosX = CurPlayerX;
 
         transform.transform.position = NewPos;
     }
