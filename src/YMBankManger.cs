@@ -131,7 +131,7 @@ public class YMBankManger : YMManager
 			NewInvenItem.ItemEffectID	= ItemEffectID;
 			NewInvenItem.AddEnchantPercent = AddEnchantPercent;
 
-			// ItemTableData stays null for unknown item IDs, which Sorting later dereferences.
+			// ItemTableData stays null for unknown item IDs, which Sorting places last.
 			if( YItemTable.TableData.ContainsKey( NewInvenItem.ItemID ) )
 			{
 				NewInvenItem.ItemTableData	= YItemTable.TableData[ NewInvenItem.ItemID ];
@@ -177,6 +177,8 @@ public class YMBankManger : YMManager
 		SortedBankItems.Sort( delegate( YMBankItemInfo x, YMBankItemInfo y ) 
 		{					
 			// Descending by InvenOrder, higher values first.
+			if( x.ItemTableData == null || y.ItemTableData == null )
+				return ( x.ItemTableData == null ).CompareTo( y.ItemTableData == null );
 			return y.ItemTableData.InvenOrder.CompareTo( x.ItemTableData.InvenOrder );			
 		});
 	}
