@@ -90,9 +90,11 @@ public class YMBuddyManager : YMManager {
 
 	// initialize buddy list
 	public void InitializeBuddyList(YMPacket.YMMMPacketUserBuddyListAck MMPacketUserBuddyListAck) {
-		// Only the combined list is cleared here. Leftover friend or block entries would make the
-		// later Add throw on a USN that reappears.
+		// All three lists are cleared here, so no friend or block entry is left over for a USN
+		// that reappears.
 		_UserBuddyList.Clear();
+		_UserFrendList.Clear();
+		_UserBlockList.Clear();
 		for(int i = 0; i < MMPacketUserBuddyListAck.m_BuddyInfos.Count; ++i) {
 			if(_UserBuddyList.ContainsKey((long)MMPacketUserBuddyListAck.m_BuddyInfos[i].m_TargetUSN)) {
 				// exist
