@@ -180,9 +180,9 @@ public class YMCameraManager : YMManager
             }
             else if (_IsCameraMoveUp)
             {
-                // The return rate uses the fall threshold minus booster speed, so it slows as
-                // booster speed nears 400.
-                var Offset = _MaxCameraSpeedY - _TargetCharacterObject._BoosterSpeed;
+                // The return rate uses the fall threshold minus booster speed, but never drops
+                // below the fall return rate.
+                var Offset = Mathf.Max(_MaxCameraSpeedY - _TargetCharacterObject._BoosterSpeed, _RetrunCameraSpeedY);
                 _CameraMovePos.y += Offset * fDeltaTime;
 
                 if (_CameraMovePos.y >= 0f)
