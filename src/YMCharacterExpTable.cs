@@ -34,6 +34,9 @@ public class YMCharacterExpTable : YMTableData
 			}
 		}
 
+		if(TableData.Count > 0)
+			return TableData[TableData.Count - 1];
+
 		return null;
 	}
 

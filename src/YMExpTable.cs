@@ -63,6 +63,9 @@ public class YMExpTable:YMTableData
 			}
 		}
 		
+		if(TableData.Count > 0)
+			return TableData[TableData.Count - 1];
+		
 		return null;
 	}
 	

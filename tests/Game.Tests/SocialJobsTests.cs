@@ -100,6 +100,11 @@ public class SocialJobsTests
             }
             Assert.Null(QuestRow(OpenFromMenu<YMUIQuestPopup>("MenuMissionClick").QuestParentObject));
             Assert.Equal(8, OnServer(Session, () => (int)Account.Level));
+
+            // Exp past the last row of the level table is the top level, and that player enters the
+            // town too.
+            StartInTown(Session, 10, 10000);
+            Assert.NotNull(YMObjectManager.GetInstance().GetLocalPlayer());
         }
     }
 
