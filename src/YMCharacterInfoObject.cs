@@ -171,6 +171,15 @@ public class YMCharacterInfoObject : MonoBehaviour
 				return true;
 		}
 
+		if(EquipItemEnchants.Count != CalcStatInfo.EquipItemEnchants.Count)
+			return true;
+
+		for(int i = 0; i < EquipItemEnchants.Count; ++i)
+		{
+			if(EquipItemEnchants[i] != CalcStatInfo.EquipItemEnchants[i])
+				return true;
+		}
+
 		if(AchivementID != CalcStatInfo.AchivementID)
 			return true;
 		
