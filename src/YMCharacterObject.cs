@@ -170,11 +170,14 @@ public class YMCharacterObject : YMGameObject
         if (_WeaponItemPrefabName == PrefabName)
             return;
 
-        _WeaponItemPrefabName = PrefabName;
         tk2dSpriteAnimator ItemSprite = YMManagerOfManager.GetInstance().CreateAnimatedSpriteObjectAssetBundleObject(AssetBundleNames.CharacterItems,
-                                                                                                                     _WeaponItemPrefabName,
+                                                                                                                     PrefabName,
                                                                                                                      Vector3.zero,
                                                                                                                      0);
+        if (ItemSprite == null)
+            return;
+
+        _WeaponItemPrefabName = PrefabName;
         if (ItemSprite != null )
         {
             if(_WeaponSpriteAnimation != null)
