@@ -134,8 +134,13 @@ public class YMGlobalUI : MonoBehaviour {
 	
 	void Awake()
 	{
-		// The newest Awake always overwrites the instance, so a second copy loaded with a later
-		// scene replaces the first as the one GetInstance returns.
+		// The first copy to wake keeps the instance; a second copy loaded with a later scene
+		// destroys itself so that GetInstance keeps returning the first.
+		if (instance != null && instance != this)
+		{
+			Destroy( gameObject );
+			return;
+		}
 		instance = this;
 		DontDestroyOnLoad( gameObject );
 		
