@@ -125,8 +125,7 @@ public class YMItemEffectTable : YMTableData
 				{					
 					if(xml.isOpeningTag == true)
 					{
-                        // Tag names match case-insensitively. There is no AddStr branch, so an XML
-                        // load leaves AddStr at 0, while a binary load fills it from the file.
+                        // Tag names match case-insensitively.
                         if (String.Compare(xml.tagName, "ItemEffectID", true) == 0)
                         {
                             // Convert.ToInt32 throws on non-numeric content, which aborts the
@@ -136,6 +135,10 @@ public class YMItemEffectTable : YMTableData
                         else if (String.Compare(xml.tagName, "DESC", true) == 0)
                         {
                             data.Desc = xml.content;
+                        }
+                        else if (String.Compare(xml.tagName, "AddStr", true) == 0)
+                        {
+                            data.AddStr = Convert.ToInt32(xml.content);
                         }
                         else if (String.Compare(xml.tagName, "AddSpeed", true) == 0)
                         {
