@@ -290,9 +290,8 @@ public class YMJoystickController : YMKeybordController
         YMPickingObject PickingObject = null;    
         
         RaycastHit TempHit;
-        // Rays use Input.mousePosition, not TouchPos, so with several touches the pick follows the
-        // mouse or primary touch position.
-        Ray TempRay = _TargetCamera.ScreenCamera.ScreenPointToRay(Input.mousePosition);
+        // Rays use TouchPos, so with several touches the pick follows the touch that was passed in.
+        Ray TempRay = _TargetCamera.ScreenCamera.ScreenPointToRay(TouchPos);
         
 	    if(Physics.Raycast(TempRay, out TempHit))
         {
