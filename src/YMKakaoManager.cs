@@ -200,7 +200,8 @@ public class YMKakaoManager : YMManager
     // 로컬 유저 정보 획득 실패
     void onLocalUserError(string status, string message)
     {
-        // A profile error leaves all login flags unchanged and requests no friends.
+        // A profile error sets the failure flag and requests no friends.
+        _IsKakaoLoingFailed = true;
         YMDebugDLL.YMDebug.Log(YMDebugDLL.YMLogType.YMKakaoDebug, "Merci_Kakao onLocalUserError ErrorCode: " + status + " message: " + message);
 
         YMLoginScene LoginScene = YMSceneManager.GetInstance().GetCurrentScene() as YMLoginScene;
