@@ -141,12 +141,15 @@ public class YMMMNetworkConnect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// On timeout nothing is reset, so IsConnecting stays true and further Connect calls return
-	/// early.
+	/// On timeout the retry popup is shown and IsConnecting is reset, so a later Connect can run.
 	/// </summary>
 	private void RelocationServerAck(bool TimeOut, YMPacket.YMPacketBase PacketBase)
 	{
-		if(TimeOut == true) return;
+		if(TimeOut == true)
+		{
+			ProcessFailed();
+			return;
+		}
 		
 		YMPacket.YMMMPacketRelocationServerAck PacketAck = PacketBase as YMPacket.YMMMPacketRelocationServerAck ;
 		
