@@ -9,8 +9,8 @@ public class YMMapTable : YMTableData
 {
 	public Dictionary<int , MapTableData> TableData = new Dictionary<int, MapTableData>();
 	/// <summary>
-	/// Only the XML load sets this; it is not saved in the binary file and the binary load never
-	/// resets or sets it.
+	/// Both loads set this from IsTutorial; it is not saved in the binary file as its own value,
+	/// and the binary load never resets it.
 	/// </summary>
 	public int TutorialMapIndex = -1;
 	public YMMapTable() {
@@ -51,8 +51,11 @@ public class YMMapTable : YMTableData
 		for(int i = 0 ; i < FileInfo.ItemCount ; i++) {
 			MapTableData Instance = new MapTableData();
 			Instance.Serialize(SerializableInfo);
-			// IsTutorial is read from the record here, but TutorialMapIndex is not updated from
-			// it.
+			// IsTutorial is read from the record here; when several maps are marked as tutorial,
+			// the last one read wins.
+			if(Instance.IsTutorial == true) {
+				TutorialMapIndex = Instance.MapID;
+			}
 			TableData.Add(Instance.MapID , Instance);
 		}
 
