@@ -88,6 +88,7 @@ internal class YMNetworkErrorManager : MonoBehaviour
         if (_NetworkErrorObject == null)
         {
             YMDebugDLL.YMDebug.Log(YMDebugDLL.YMLogType.LOG, "Create Waiting Object NULL!! [YMWaitingManager::Start]");
+            return;
         }
 
         // Matches the popup root's scale so the overlay lines up with the NGUI popups. This
