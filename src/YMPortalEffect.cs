@@ -64,7 +64,7 @@ public class YMPortalEffect : YMCharacterEffectBase
         YMPoint StartPos = YMMapManager.GetInstance().GetStartPosition();
         // The prefab's own offset, captured when it was created, is added to the map position so
         // every reuse places it the same way.
-        Vector3 StartVec = YMGlobalFunc.YMConvertYMPointToVector3(StartPos,_PortalStartObject.transform.position.z);
+        Vector3 StartVec = YMGlobalFunc.YMConvertYMPointToVector3(StartPos,0.0f);
 		_PortalStartObject.transform.position = _PortalStartPos + StartVec;
 		_PortalStartObject.gameObject.SetActive(true);
 		
