@@ -126,6 +126,11 @@ public class YMQuestManager : YMManager
 				continue;
 			}
 			
+			if(_ActiveQuest.ContainsKey(CurrentQuestLink.QuestID))
+			{
+				continue;
+			}
+			
 			_ActiveQuest.Add(CurrentQuestLink.QuestID, CurrentQuestLink);
 			CheckCompleteQuest(false, CurrentQuestLink, ref _CompletedQuests);
 		}
