@@ -199,9 +199,10 @@ public class YMTile
             Remove(CharacterObject, false);
 
             #region 스태미너 아이템 사용
-            // Caches the recharge item's unique ID. If it is later missing from the bag,
-            // GetBagItem returns null and no item is used.
-            if (0 >= _StaminaUniqueID)
+            // Caches the recharge item's unique ID and looks it up again when it is missing from
+            // the bag. If no recharge item is left, GetBagItem returns null and no item is used.
+            if (0 >= _StaminaUniqueID ||
+                null == YMBagManager.GetInstance().GetBagItem(_StaminaUniqueID))
             {
                 _StaminaUniqueID = YMBagManager.GetInstance().GetItemUniqueIDToItemType(YMPacket.YMItemType.YMIT_RECHARGE_ITEM, 1);
             }
