@@ -508,9 +508,10 @@ public class YMTutorialScene02 : YMTutorialSceneBase
 		YMGameUIList.Instance.UIMenuOpenButton.enabled = true;
 
 		int ItemCount = GetItemCount(ItmeID);
-		// With fewer than ten rocks the step stops without resetting _CurrentSchedule, so the
-		// queue does not advance.
+		// With fewer than ten rocks the step stops and resets _CurrentSchedule, so the
+		// queue advances.
 		if(ItemCount < 10) {
+			_CurrentSchedule = YMTutorailSceneType02.None;
 			yield break;
 		}
 
@@ -605,10 +606,11 @@ public class YMTutorialScene02 : YMTutorialSceneBase
 
 		int ItemExp = 0;
 		// A positive Exp on the crafted item confirms the level-up; if the item has vanished the
-		// step ends without advancing the queue.
+		// step ends and the queue advances.
 		while(ItemExp <= 0) {
 			YMBagItemObject BagItemObject = YMBagManager.GetInstance().GetSameItem(ComposeItemID);
 			if(BagItemObject == null) {
+				_CurrentSchedule = YMTutorailSceneType02.None;
 				yield break;
 			}
 
