@@ -19,6 +19,7 @@ public class YMUIAchivementsPopup : YMUIPopup {
 	public override void Initialize(YMUIPopupInfo UIPopupInfo)
 	{
 		base.Initialize(UIPopupInfo);
+		SelectQuestID = -1;
 		// 처리
 		_UIPopupInfo = UIPopupInfo as YMUIAchivementsInfo;
 
@@ -86,6 +87,12 @@ public class YMUIAchivementsPopup : YMUIPopup {
 	{
 		// If the selected title is already the current one, the popup closes without a request. A
 		// SelectQuestID of 0 always sends a request, which clears the title.
+		if( SelectQuestID < 0 )
+		{
+			ClosePopup();
+			return;
+		}
+
 		if( SelectQuestID > 0 )
 		{
 			YMQuestTable QuestTable = YMDataManager.GetInstance().GetData( YMDataTable.YMDT_QUEST ) as YMQuestTable;

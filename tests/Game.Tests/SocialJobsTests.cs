@@ -133,6 +133,13 @@ public class SocialJobsTests
             Assert.True(GameBoot.RunUntil(() => UserInfo.AchievementLabel.text == "[FFFF00]Miner[-]", 5f), "the title was not shown");
             Assert.Equal(1, OnServer(Session, () => Account.SelectAchivementID));
 
+            // Opened and closed with no row picked, the title stays.
+            ViewFile.Call("YMUIUserInfoPopup.ChangeTitle");
+            WaitFor<YMUIAchivementsPopup>();
+            ViewFile.Call("YMUIAchivementsPopup.CloseClick");
+            Assert.False(GameBoot.RunUntil(() => UserInfo.AchievementLabel.text == "-", 3f), "closing the list cleared the title");
+            Assert.Equal(1, OnServer(Session, () => Account.SelectAchivementID));
+
             // The "not used" row clears it.
             ViewFile.Call("YMUIUserInfoPopup.ChangeTitle");
             WaitFor<YMUIAchivementsPopup>().gameObject.GetComponentsInChildren<YMUIAchivementObject>()[0].ChangeChangeAppellationClick();
