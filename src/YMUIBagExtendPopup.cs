@@ -76,9 +76,9 @@ public class YMUIBagExtendPopup : YMUIPopup {
 
 	public void BagExtendClick()
 	{
-		// Checks BuyItemTableData, but the money check below reads _BagItemTableData, which is set
-		// only when the change-table entry was found.
-		if(BuyItemTableData == null)
+		// Checks BuyItemTableData and _BagItemTableData, since the money check below reads
+		// _BagItemTableData, which is set only when the change-table entry was found.
+		if(BuyItemTableData == null || _BagItemTableData == null)
 		{
 			ClosePopup();
 			return;
