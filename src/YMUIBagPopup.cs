@@ -247,6 +247,7 @@ public class YMUIBagPopup : YMUIPopup
                 _CreatedBagItemObject[i].Initialize(this, BagItemObject);
             }
         }
+        ParentObject.Reposition();
 
         // The selection is matched again by ItemUniqueID because the bag may have replaced the
         // object; if the item is gone, the selection is cleared.
