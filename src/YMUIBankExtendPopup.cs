@@ -78,7 +78,7 @@ public class YMUIBankExtendPopup : YMUIPopup
     public void BankExtendClick()
     {
         // With nothing to buy, the button only closes the popup.
-        if (BuyItemTableData == null)
+        if (BuyItemTableData == null || _BagItemTableData == null)
         {
             ClosePopup();
             return;
