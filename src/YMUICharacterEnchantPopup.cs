@@ -42,6 +42,7 @@ public class YMUICharacterEnchantPopup : YMUIPopup
 		
 		_UIPopupInfo = UIPopupInfo as YMUICharacterEnchantPopupInfo;
 		_EnchantItemObject = _UIPopupInfo.EnchantCharacterInfo;
+		_MaterialItemObject = null;
 		
 		// Cards are created only once, so a popup that is opened again reuses them instead of
 		// stacking new children.
