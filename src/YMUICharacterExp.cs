@@ -23,7 +23,12 @@ public class YMUICharacterExp : MonoBehaviour {
 
 		// Displayed experience is the stored value plus what was earned this session but not yet
 		// stored.
-		int CharExp = YMUserDataManager.GetInstance().GetCurrentCharacterInfo().m_CharacterExp + (int)PlayerInfo.AddCharacterExp;
+		var CharacterInfo = YMUserDataManager.GetInstance().GetCurrentCharacterInfo();
+		if (CharacterInfo == null)
+		{
+			return;
+		}
+		int CharExp = CharacterInfo.m_CharacterExp + (int)PlayerInfo.AddCharacterExp;
 
 		CharacterExpGaugeObject.CharacterExp	 = CharExp;
 	}
@@ -47,6 +52,10 @@ public class YMUICharacterExp : MonoBehaviour {
 
 		YMCharacterExpTable CharacterExpData	= YMDataManager.GetInstance().GetData(Shared.YMDataTable.YMDT_CHARACTER_EXP) as YMCharacterExpTable;
 		YMCharacterExpTable.CharacterExpTableData ExpTableData = CharacterExpData.GetExpTableDataExp(CharExp);
+		if (ExpTableData == null)
+		{
+			return;
+		}
 		int ExpLevel = ExpTableData.Level;
 
 		int CurrentLevelExp = 0;
