@@ -82,9 +82,7 @@ public class YMUICharacterPopup : YMUIPopup
             
             YMCharacterTable.CharacterTableData CharacterData = CharacterTable.TableData[TableData.CharacterID];
 
-            // Per character type an owned item always wins; otherwise the lowest grade is kept. An
-            // owned item seen earlier can still be replaced by a lower-grade unowned one that
-            // follows.
+            // Per character type an owned item always wins; otherwise the lowest grade is kept.
             if (CharacterItemTableDatas.ContainsKey(CharacterData.CharacterType))
             {
                 if (HaveDictionary.ContainsKey(TableData.ItemID))
@@ -93,7 +91,8 @@ public class YMUICharacterPopup : YMUIPopup
                 }
                 else
                 {
-                    if (CharacterItemTableDatas[CharacterData.CharacterType].Grade > TableData.Grade)
+                    if (HaveDictionary.ContainsKey(CharacterItemTableDatas[CharacterData.CharacterType].ItemID) == false &&
+                        CharacterItemTableDatas[CharacterData.CharacterType].Grade > TableData.Grade)
                     {
                         CharacterItemTableDatas[CharacterData.CharacterType] = TableData;
                     }
