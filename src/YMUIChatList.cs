@@ -55,7 +55,7 @@ public class YMUIChatList : MonoBehaviour
     /// </summary>
     protected int scrollHeight { get { return Mathf.Max(0, _TotalLines - ChatItemObjects.Count); } }
     
-    public void Clear() { _Paragraphs.Clear(); UpdateVisibleText(); }
+    public void Clear() { _Paragraphs.Clear(); _TotalLines = 0; UpdateVisibleText(); }
 
     void Start()
     {
