@@ -283,6 +283,10 @@ public class YMUIComposePopup : YMUIPopup
 
 	public void ComposeItemClick()
 	{
+		if (_CurrentComposeTableData == null)
+		{
+			return;
+		}
 		// The waiting overlay blocks input until ComposeItemAck clears it.
 		YMWaitingManager.GetInstance().VisibleWaitingObject(true);
 		YMMMPacketComposeReq yMMMPacketComposeReq = new YMMMPacketComposeReq();
