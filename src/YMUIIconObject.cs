@@ -205,7 +205,7 @@ public class YMUIIconObject : MonoBehaviour
             ItemCountBG.gameObject.SetActive(false);
             ItemCountLabel.gameObject.SetActive(false);
             AbilityIconSprite.gameObject.SetActive(false);
-            EnchantLabel.gameObject.SetActive(false);
+            if(null != EnchantLabel) EnchantLabel.gameObject.SetActive(false);
             
             if(null != ItemPieceSprite)
             {
@@ -379,7 +379,7 @@ public class YMUIIconObject : MonoBehaviour
             return;
         }
 
-        if (_BeforeLevel == Level)
+        if (_BeforeLevel == Level && LevelLabel.gameObject.activeSelf)
         {
             return;
         }
@@ -389,6 +389,7 @@ public class YMUIIconObject : MonoBehaviour
         LevelLabel.text = "Lv. " + Level;
 
         _BeforeLevel = Level;
+        _BeforeItemExp = -1;
     }
 
     /// <summary>
@@ -412,7 +413,7 @@ public class YMUIIconObject : MonoBehaviour
             return;
         }
 
-        if (_BeforeItemExp == Exp)
+        if (_BeforeItemExp == Exp && LevelLabel.gameObject.activeSelf)
         {
             return;
         }
