@@ -107,6 +107,10 @@ public class YMUILevelGaugeObject : MonoBehaviour
 		float Total = TargetLevel - _AnimationLevel;
 		if( Total == 0.0f )
 		{
+			if( _IsMax == true )
+			{
+				UpdateLevel( true, 0, 0 );
+			}
 			return;
 		}
 
