@@ -112,7 +112,7 @@ public class YMUIMapInfoPopup : YMUIPopup
 		// This may replace MapItemIDs with only the random-box IDs found, so index 0 below names
 		// the first random box; with none found the list is left as it was.
 		GetRandomBoxItems(ref MapItemIDs, ref ReceiveRandomBoxItems);
-		if (MapItemIDs.Count > 0 && ItemTable.TableData.ContainsKey(MapItemIDs[0]))
+		if (ReceiveRandomBoxItems.Count > 0 && MapItemIDs.Count > 0 && ItemTable.TableData.ContainsKey(MapItemIDs[0]))
 		{
 			RandomBoxDescLabel.text = YMDataManager.GetInstance().GetItemName(MapItemIDs[0], YMLanguageType.Language);
 		}
