@@ -358,8 +358,8 @@ public class YMUIMineralEnchantTabCompose : MonoBehaviour
 			// their recomputed data follows it.
 			_UIMineralEnchantPopup.Reset();
 			
-			// bagItemObject can be null here if the lookup above failed, and this branch reads it.
-			if(_IsEquipItem)
+			// bagItemObject can be null here if the lookup above failed, and then this branch is skipped.
+			if(_IsEquipItem && bagItemObject != null)
 			{
 				// 합성으로 새로 생긴 아이템을 장착 정보에 반영한다.
 				YMPacket.YMUserEquipType equipType = YMGlobalFunc.GetEquipTypeToUserEquipType(bagItemObject.ItemTableData.EquipType);
