@@ -144,8 +144,7 @@ public class YMUIMineralEnchantTabLevelUp : MonoBehaviour
 		// 인벤토리 목록
 		_BagItems.Clear();
 		
-		// Unlike other paths, this has no null check. A bag change while nothing is selected would
-		// throw inside the loop.
+		// The selected item can be null when the bag changes while nothing is selected.
 		YMBagItemObject bagItemObject = _UIMineralEnchantPopup.GetSelectItemObject();
 
 		Dictionary<long, YMBagItemObject> bagDic = YMBagManager.GetInstance().GetBagItems();
@@ -158,7 +157,7 @@ public class YMUIMineralEnchantTabLevelUp : MonoBehaviour
 				continue;
 			
 			// 강화하고자하는 아이템은 제외
-			if(bagItemObject.ItemUniqueID == item.ItemUniqueID)
+			if(bagItemObject != null && bagItemObject.ItemUniqueID == item.ItemUniqueID)
 				continue;
 			
 			// 광물 재료 조각인것만 표시해주자
