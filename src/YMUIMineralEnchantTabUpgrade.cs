@@ -63,7 +63,7 @@ public class YMUIMineralEnchantTabUpgrade : MonoBehaviour
 
     /// <summary>
     /// Lists every upgrade recipe whose first required item is the selected card. Row objects are
-    /// pooled by position and reused, and rows past the new count are left as they are.
+    /// pooled by position and reused, and rows past the new count are hidden.
     /// </summary>
     private void CreateUpgradeItemList()
     {
@@ -87,6 +87,10 @@ public class YMUIMineralEnchantTabUpgrade : MonoBehaviour
 
         int index = 0;
         YMUIMineralEnchantUpgradeItemObject itemObject = null;
+        if (_ComposeTableData != null && _ComposeTableData.NeedItemID[0] != bagItemObject.ItemID)
+        {
+            _ComposeTableData = null;
+        }
         foreach (KeyValuePair<int, YMComposeTable.YMComposeTableData> kvp in composeTable.TableData)
         {
             if (kvp.Value.ComposeType != YMPacket.YMComposeType.YMCOT_UPGRADE)
@@ -125,11 +129,17 @@ public class YMUIMineralEnchantTabUpgrade : MonoBehaviour
             else
             {
                 itemObject = _CreatedItemObjects[index];
+                itemObject.gameObject.SetActive(true);
             }
 
             itemObject.Initialize(this, kvp.Value.ComposeID);
 
             index++;
+        }
+
+        for (int i = index; i < _CreatedItemObjects.Count; i++)
+        {
+            _CreatedItemObjects[i].gameObject.SetActive(false);
         }
     }
 
@@ -154,7 +164,7 @@ public class YMUIMineralEnchantTabUpgrade : MonoBehaviour
             }
 
             // Pooled material rows are reused by position. Extra rows from an earlier recipe that
-            // needed more materials stay as they were.
+            // needed more materials are hidden.
             if (_CreatedMaterialObjects.Count <= index)
             {
                 GameObject materialGameObject = NGUITools.AddChild(MaterialParentObject.gameObject, MaterialObjectPrefab);
@@ -171,11 +181,17 @@ public class YMUIMineralEnchantTabUpgrade : MonoBehaviour
             else
             {
                 materialObject = _CreatedMaterialObjects[index];
+                materialObject.gameObject.SetActive(true);
             }
 
             materialObject.Initialize(this, _ComposeTableData.ComposeID, i);
 
             index++;
+        }
+
+        for (int i = index; i < _CreatedMaterialObjects.Count; i++)
+        {
+            _CreatedMaterialObjects[i].gameObject.SetActive(false);
         }
 
         // The grid is repositioned after rows are filled, so skipped slots leave no gaps.
