@@ -42,6 +42,11 @@ public class YMUIMineralEnchantUpgradeMaterialObject : MonoBehaviour
     /// </summary>
     void Update()
     {
+        if (_ComposeTableData == null)
+        {
+            return;
+        }
+
         int itemHaveCount = 0;
         byte itemHaveEnchant = 0;
         int itemID = _ComposeTableData.NeedItemID[_ComposeIndex];
