@@ -14,7 +14,7 @@ public class YMSortMonsterInfo
 
 /// <summary>
 /// Popup for the monster coin storage. It needs a YMIT_MONSTER_GOLD_WAREHOUSE bag item; without one
-/// no slots are built and Update dereferences a null item.
+/// no slots are built and Update does nothing.
 /// </summary>
 public class YMUIMonsterPopup : YMUIPopup {
 
@@ -135,6 +135,11 @@ public class YMUIMonsterPopup : YMUIPopup {
     /// </summary>
     void Update()
     {
+        if (MonsterGoldBagItemObject == null)
+        {
+            return;
+        }
+
         System.DateTime OutTime = YMGlobalFunc.YMInt64ToDateTime(MonsterGoldBagItemObject.RechargeStartTime);
         OutTime += YMUserDataManager.GetInstance().GetServerOffectTime();
         System.TimeSpan timeSpan = System.DateTime.Now - OutTime;
