@@ -247,8 +247,8 @@ public class YMUIPopupManager : YMManager
     }
 
     /// <summary>
-    /// Scans from the highest layer down and returns the last entry of the first non-empty list, or
-    /// null when nothing is queued.
+    /// Scans from the highest layer down and returns the pop-up currently shown on the first
+    /// non-empty layer, or null when nothing is queued.
     /// </summary>
     public YMUIPopup GetTopPopup()
     {
@@ -257,7 +257,7 @@ public class YMUIPopupManager : YMManager
             int Count = m_PopupLayerInfos[(YMUIPopupLayer)i].PopupList.Count;
 
             if (Count > 0)
-                return m_PopupLayerInfos[(YMUIPopupLayer)i].PopupList[Count - 1].UIPopup;
+                return m_PopupLayerInfos[(YMUIPopupLayer)i].CurrentPopup;
         }
 
         return null;
@@ -289,8 +289,8 @@ public class YMUIPopupManager : YMManager
     }
 
     /// <summary>
-    /// After removal the first remaining entry is created; the removed pop-up's object is not
-    /// destroyed here.
+    /// After removing the shown pop-up the first remaining entry is created; the removed pop-up's
+    /// object is not destroyed here.
     /// </summary>
     public void RemovePopup(YMUIPopupInfo PopupInfo)
     {
@@ -299,7 +299,8 @@ public class YMUIPopupManager : YMManager
 
         YMUIPopupLayerInfo UIPopupLayerInfo = m_PopupLayerInfos[PopupInfo.PopupLayer];
         UIPopupLayerInfo.PopupList.Remove(PopupInfo);
-        NextPoup(UIPopupLayerInfo);
+        if (UIPopupLayerInfo.CurrentPopup == null || UIPopupLayerInfo.CurrentPopup == PopupInfo.UIPopup)
+            NextPoup(UIPopupLayerInfo);
     }
 
     public void NextPoup(YMUIPopupLayerInfo UIPopupLayerInfo)
