@@ -98,6 +98,7 @@ public class YMUISelectPopup : YMUIPopup
 			// In the text mode the max is LimitMaxCount directly, so zero leaves the range with no
 			// valid value above 1.
 			_MaxCount					= _UISelectPopupInfo.LimitMaxCount;
+			_SelectItemCount			= 1;
 		}
 	}
 
@@ -158,6 +159,7 @@ public class YMUISelectPopup : YMUIPopup
 	public void MinusCountClick()
 	{
 		_SelectItemCount --;
+		IsAllSelect = false;
 		if( _SelectItemCount <= 1 )
 		{
 			_SelectItemCount = 1;
@@ -183,6 +185,7 @@ public class YMUISelectPopup : YMUIPopup
 	public void MinusCountButtonDown()
 	{
 		_SelectItemCount --;
+		IsAllSelect = false;
 		if( _SelectItemCount <= 1 )
 		{
 			_SelectItemCount = 1;

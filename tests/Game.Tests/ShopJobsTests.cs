@@ -356,7 +356,6 @@ public class ShopJobsTests
 
             ViewFile.Call("MonsterSlot(Clone)#1:YMUIMonsterSlotObject.SellMonsterClick");
             WaitFor<YMUISelectPopup>();
-            ViewFile.Call("YMUISelectPopup.PlusCountClick");
             ViewFile.Call("YMUISelectPopup.OKClick");
             Assert.True(GameBoot.RunUntil(() => YMUserDataManager.GetInstance().MonsterList[2].MonsterCount == 1, 10f), "the monster did not go");
             Assert.Equal((1, 10), OnServer(Session, () => ((int)Account.Monsters[2].MonsterCount, Account.Items.Values.Single(i => i.ItemID == 800).ItemCount)));
