@@ -306,7 +306,8 @@ public class YMUISpaceshipStageObject : MonoBehaviour
             // Cooldown of 180 seconds. For example, 45 seconds after a reset the message says 135.
             int DelayCheck = 180;
 
-            System.DateTime oldDate = System.Convert.ToDateTime(StertTime);
+            System.DateTime oldDate;
+            if (!System.DateTime.TryParse(StertTime, out oldDate)) oldDate = System.DateTime.MinValue;
             System.DateTime newDate = System.DateTime.Now;
 
             System.TimeSpan difference = newDate - oldDate;
@@ -374,7 +375,8 @@ public class YMUISpaceshipStageObject : MonoBehaviour
 		        // For example, 4 seconds after a move the message says 6 seconds remain.
 		        int DelayCheck = ChangeMapCheckScounds;
 
-		        System.DateTime oldDate = System.Convert.ToDateTime(StertTime);
+		        System.DateTime oldDate;
+		        if (!System.DateTime.TryParse(StertTime, out oldDate)) oldDate = System.DateTime.MinValue;
 		        System.DateTime newDate = System.DateTime.Now;
 
 		        System.TimeSpan difference = newDate - oldDate;
