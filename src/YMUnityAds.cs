@@ -38,7 +38,7 @@ public class YMUnityAds : YMAdBase
 		// On unsupported platforms the SDK is never initialized, so IsReady stays false.
 		if (Advertisement.isSupported) {
 
-			Advertisement.Initialize (_AndroidGameID, testMode);
+			Advertisement.Initialize (Application.platform == RuntimePlatform.IPhonePlayer ? _IOSGameID : _AndroidGameID, testMode);
 		} else {
 			Debug.Log ("Platform not supported");
 		}
