@@ -219,6 +219,7 @@ public class YMUserCounterManager : YMManager
     Dictionary<YMPacket.YMCounterType, YMUserCounterBase> _CounterInfos = new Dictionary<YMPacket.YMCounterType, YMUserCounterBase>();
     List<YMCounterInfo> _UpdateServerCounterInfos = new List<YMCounterInfo>();
     List<YMCounterInfo> _SaveServerCounterInfos = new List<YMCounterInfo>();
+    List<int> _SaveServerCounterCounts = new List<int>();
 
     public bool IsNeedSave()
     {
@@ -381,25 +382,27 @@ public class YMUserCounterManager : YMManager
             // Kept until the server answers so the reset or retry applies to exactly these
             // counters.
             _SaveServerCounterInfos.Add(_UpdateServerCounterInfos[i]);
+            _SaveServerCounterCounts.Add((int)_UpdateServerCounterInfos[i].NewTypeCount);
         }
 
         _UpdateServerCounterInfos.Clear();
     }
 
     /// <summary>
-    /// NewTypeCount is zeroed only on success; increases made after the request was built are lost
-    /// from the next save, since this resets the whole value.
+    /// NewTypeCount is reduced only on success, by the amount that was sent; increases made after the
+    /// request was built stay for the next save.
     /// </summary>
     public void SaveSuccessNewCounter()
     {
-        _IsNeedSave = false;
+        _IsNeedSave = _UpdateServerCounterInfos.Count > 0;
 
         for (int i = 0; i < _SaveServerCounterInfos.Count; i++)
         {
-            _SaveServerCounterInfos[i].NewTypeCount = 0;
+            _SaveServerCounterInfos[i].NewTypeCount = (int)_SaveServerCounterInfos[i].NewTypeCount - _SaveServerCounterCounts[i];
         }
 
         _SaveServerCounterInfos.Clear();
+        _SaveServerCounterCounts.Clear();
     }
 
     /// <summary>
@@ -414,5 +417,6 @@ public class YMUserCounterManager : YMManager
         }
 
         _SaveServerCounterInfos.Clear();
+        _SaveServerCounterCounts.Clear();
     }
 }

@@ -250,6 +250,18 @@ public class PlayJobsTests
                 Assert.Equal(3 * 10 + 10, Account.Score);
                 Assert.Contains(Account.Counters, c => c.CounterType == (byte)YMCounterType.YMCT_TILE_BG && c.TypeCount == 3);
             }
+
+            // A tile counted while a save is on its way goes with the next save.
+            YMUserCounterManager Counters = YMUserCounterManager.GetInstance();
+            int TileID = Account.Counters.Find(c => c.CounterType == (byte)YMCounterType.YMCT_TILE_BG).TypeID;
+            Counters.IncreaseCount(YMCounterType.YMCT_TILE_BG, TileID);
+            Counters.GetSaveNewCounter(new YMMMPacketSaveMapReq());
+            Counters.IncreaseCount(YMCounterType.YMCT_TILE_BG, TileID);
+            Counters.SaveSuccessNewCounter();
+            YMMMPacketSaveMapReq NextSave = new YMMMPacketSaveMapReq();
+            Counters.GetSaveNewCounter(NextSave);
+            Assert.True(Counters.IsNeedSave());
+            Assert.Equal(1, NextSave.m_CounterInfos.Find(c => c.TypeID == TileID).TypeCount);
             string MapFile = YMSaveManager.GetInstance().GetSaveFilePath(Account.USN, 100);
             Assert.True(System.IO.File.Exists(MapFile));
 
