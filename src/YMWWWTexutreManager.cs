@@ -76,13 +76,23 @@ class YMWWWTexutreManager : MonoBehaviour
         WWW www = new WWW(url); // 서버에 있는 주소를 가져옴
         yield return www;   // 다운받을 때까지 기다림
 
-        // If the download yields no texture, the URL stays marked as loading, so later calls for
-        // it keep returning null and never retry.
+        // If the download fails or yields no texture, the loading mark is cleared so a later
+        // call for the URL starts a new download.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            _TexturesLoading.Remove(url);
+            yield break;
+        }
+
         Texture2D mTex = www.texture;
 
         if (mTex != null)
         {
             SetWWWTexture(url, mTex);   // 가져온 주소가 null이 아니라면 데이터를 변환해줌
+        }
+        else
+        {
+            _TexturesLoading.Remove(url);
         }
     }
 
