@@ -244,16 +244,17 @@ public class PlayJobsTests
             ViewFile.Call("YMUIMenu.MenuClick");
             Assert.True(GameBoot.RunUntil(() => UnityEngine.Object.FindObjectOfType<YMUIMenu>().IsOpen, 5f), "the menu did not open after the save");
             Assert.False(YMSaveItemManager.GetInstance().IsNeedSave());
+            int TileID;
             lock (Session.Host.Accounts)
             {
                 Assert.Equal(1, Account.FindItem(901).ItemCount);
                 Assert.Equal(3 * 10 + 10, Account.Score);
                 Assert.Contains(Account.Counters, c => c.CounterType == (byte)YMCounterType.YMCT_TILE_BG && c.TypeCount == 3);
+                TileID = Account.Counters.Find(c => c.CounterType == (byte)YMCounterType.YMCT_TILE_BG).TypeID;
             }
 
             // A tile counted while a save is on its way goes with the next save.
             YMUserCounterManager Counters = YMUserCounterManager.GetInstance();
-            int TileID = Account.Counters.Find(c => c.CounterType == (byte)YMCounterType.YMCT_TILE_BG).TypeID;
             Counters.IncreaseCount(YMCounterType.YMCT_TILE_BG, TileID);
             Counters.GetSaveNewCounter(new YMMMPacketSaveMapReq());
             Counters.IncreaseCount(YMCounterType.YMCT_TILE_BG, TileID);
