@@ -46,7 +46,7 @@ public class YMHPEffect : YMCharacterEffectBase {
 		}
 
 		// potion effect..
-		YMParticleManager.GetInstance().PlayEffect(ParticlePath.Potion, LocalPlayerObject.gameObject);
+		YMParticleManager.GetInstance().PlayEffect(ParticlePath.Potion, _CharacterObject.gameObject);
 
 		_IsActive = true;
 

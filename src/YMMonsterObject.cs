@@ -234,7 +234,9 @@ public class YMMonsterObject : YMCharacterObject {
 		}
 		else if(_MonsterTableData.IsTutorial == false)
 		{
-			YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER, _MonsterTableData.MonsterID + 10000);
+			int MonsterID = _MonsterTableData.MonsterID;
+			if(MapTableData != null && MapTableData.MapType == YMMapType.YMMT_RARE) MonsterID += 10000;
+			YMUserCounterManager.GetInstance().IncreaseCount(YMCounterType.YMCT_MONSTER, MonsterID);
 		}
 		
 		// 데미지 관련 체크

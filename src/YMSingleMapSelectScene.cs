@@ -28,8 +28,8 @@ public class YMSingleMapSelectScene : YMBaseScene
 	
 	public	void		SelectMap( int MapIndex )
 	{
-		// No request is sent when the value equals the room manager's room index.
-		if(YMRoomManager.GetInstance().GetRoomIndex() == MapIndex )
+		// No request is sent when the value equals the room manager's map index.
+		if(YMRoomManager.GetInstance().GetMapIndex() == MapIndex )
 		{
 			return;
 		}

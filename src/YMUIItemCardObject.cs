@@ -44,6 +44,7 @@ public class YMUIItemCardObject : MonoBehaviour {
 	private string			CreatedParticle;
 	private int				_BeforeItemID = -1;
 	private int				_BeforeLevel = -1;
+	private int				_BeforeItemLevel = -1;
 	private int				_BeforeCount = -1;
     private int             _BeforeEnchantCount = -1;
 
@@ -71,12 +72,11 @@ public class YMUIItemCardObject : MonoBehaviour {
 	
 	/// <summary>
 	/// Level is only used for the stat text. The level label is set by SetCardLevel, which owns the
-	/// level cache. Because SetCardItem does not store Level, a level change alone still passes the
-	/// early return.
+	/// level cache; SetCardItem keeps its own, so a level change alone still passes the early return.
 	/// </summary>
 	public void SetCardItem(int ItemID, int Level, int EnchantCount = 0, bool Enable = true )
 	{
-		if(_BeforeItemID == ItemID && _BeforeEnable == Enable && _BeforeLevel == Level && _BeforeEnchantCount == EnchantCount)
+		if(_BeforeItemID == ItemID && _BeforeEnable == Enable && _BeforeItemLevel == Level && _BeforeEnchantCount == EnchantCount)
 		{
 			return;
 		}
@@ -204,11 +204,14 @@ public class YMUIItemCardObject : MonoBehaviour {
 			AbilityLabel.gameObject.SetActive(false);
 			AbilityIconSprite.gameObject.SetActive(false);
 			EnchantLabel.gameObject.SetActive(false);
+			_BeforeLevel = -1;
+			_BeforeCount = -1;
 		}
 		
 		UpdateParticle(ItemTableData);
 		
 		_BeforeItemID = ItemID;
+		_BeforeItemLevel = Level;
 		_BeforeEnable = Enable;
 		_BeforeEnchantCount = EnchantCount;
 	}
@@ -295,7 +298,7 @@ public class YMUIItemCardObject : MonoBehaviour {
 	/// </summary>
 	public void SetItemCount(int Count, bool IsActive = true)
 	{
-		if(_BeforeCount == Count)
+		if(_BeforeCount == Count && true == IsActive)
 		{
 			return;
 		}
@@ -315,6 +318,7 @@ public class YMUIItemCardObject : MonoBehaviour {
 		}
 		else
 		{
+			_BeforeCount = -1;
 			CountBG.gameObject.SetActive(false);
 			CountValueLabel.gameObject.SetActive(false);
 		}

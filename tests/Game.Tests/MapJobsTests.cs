@@ -31,6 +31,10 @@ public class MapJobsTests
             Session.WaitInGame(1);
             CloseTips();
 
+            // A mole killed on an ordinary map counts under its own ID, which the daily quest reads.
+            YMObjectManager.GetInstance().GetMonsterObjects()[0].Hit(YMObjectManager.GetInstance().GetLocalPlayer(), 10000000);
+            Assert.Equal(1, YMUserCounterManager.GetInstance().GetCounter(YMCounterType.YMCT_MONSTER).GetCount(1));
+
             // Map 1's next portal leads to the boss cave: below its warning level, and without the
             // bombs for its boss, the player is asked twice.
             Touch(StagePortal(true));

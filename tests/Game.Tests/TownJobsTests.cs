@@ -319,7 +319,8 @@ public class TownJobsTests
     {
         using (GameSession Session = new GameSession())
         {
-            YMAccount Account = StartInTown(Session, a => a.Money = 300);
+            // No defence item is worn.
+            YMAccount Account = StartInTown(Session, a => { a.Money = 300; a.EquipItems[2] = 0; });
             ViewFile.Call("Enchant(Clone):YMPickingObject.OnPicking");
             YMUIEnchantGradePopup Popup = null;
             Assert.True(GameBoot.RunUntil(() => (Popup = Object.FindObjectOfType<YMUIEnchantGradePopup>()) != null, 10f), "the building opened no enchant popup");
@@ -339,6 +340,11 @@ public class TownJobsTests
                 Assert.Equal(2, Account.GetItem(Account.EquipItems[0]).EnchantCount);
                 Assert.Equal(0, Account.Money);
             }
+
+            // The empty defence slot blanks the card; the drill picked again shows its level.
+            ViewFile.Call("YMUIEnchantGradePopup.SelectEquipClick", "2");
+            ViewFile.Call("YMUIEnchantGradePopup.SelectEquipClick", "0");
+            Assert.True(Card.LevelValueLabel.gameObject.activeSelf);
 
             // The O2 tank's first step: no money left.
             ViewFile.Call("YMUIEnchantGradePopup.SelectEquipClick", "1");
